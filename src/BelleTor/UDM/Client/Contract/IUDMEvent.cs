@@ -1,0 +1,10 @@
+using Microsoft.PointOfService;
+
+
+namespace BelleTor.UDM.Client.Contract
+{
+	public interface IUDMEvent
+	{
+		PosEventArgs PosEventArguments { get; }
+	}
+}

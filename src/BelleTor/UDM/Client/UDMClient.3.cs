@@ -1,0 +1,13 @@
+using ApplicationSpace.Contract;
+
+using Microsoft.PointOfService;
+
+using BelleTor.UDM.Client.Contract;
+using BelleTor.UDM.Json;
+
+
+namespace BelleTor.UDM.Client
+{
+	internal delegate void UDMClientDisconnectHandler(UDMClient udmClient);
+	internal delegate void UDMClientEventHandler(UDMClient udmClient, UDMEvent udmEvent);
+}
