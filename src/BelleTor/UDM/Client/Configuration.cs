@@ -53,10 +53,10 @@ namespace BelleTor.UDM.Client
         {
             Uri uri = new Uri(Assembly.GetExecutingAssembly().CodeBase);
             string assemblyPath = uri.LocalPath;
-            // Keeps everything up to and including the last backslash, so the config file is
-            // looked for beside the assembly. Example: C:\app\bin\x.dll gives
+            // Keeps everything up to and including the last directory separator, so the config
+            // file is looked for beside the assembly. Example: C:\app\bin\x.dll gives
             // C:\app\bin\P4DNUDMAdapter.config.
-            string basePath = assemblyPath.Substring(0, assemblyPath.LastIndexOf('\\') + 1);
+            string basePath = assemblyPath.Substring(0, assemblyPath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
             string configFilePath = basePath + CONFIG_FILE_NAME;
             FileInfo info = new FileInfo(configFilePath);
 
@@ -281,14 +281,14 @@ namespace BelleTor.UDM.Client
             {
                 case PROPERTY_NAME_RECONNECT_TIMEOUT :
                     int timeout;
-                    // TryParse sets timeout to 0 on failure and the assignment below still runs,
-                    // so an invalid value becomes 0 rather than keeping the default. The same
-                    // holds for latency and port.
+                    // A value that is not an integer keeps the default. The same holds for
+                    // latency and port.
                     if (!int.TryParse(value, out timeout))
                     {
                         log.ErrorFormat("{0} attribute value '{1}' is not an integer", key, value);
                     }
-                    reconnectTimeout = timeout;
+                    else
+                        reconnectTimeout = timeout;
                     break;
 
                 case PROPERTY_NAME_LATENCY :
@@ -297,7 +297,8 @@ namespace BelleTor.UDM.Client
                     {
                         log.ErrorFormat("{0} attribute value '{1}' is not an integer", key, value);
                     }
-                    latencyTime = latency;
+                    else
+                        latencyTime = latency;
                     break;
 
                 case PROPERTY_NAME_HOST :
@@ -310,7 +311,8 @@ namespace BelleTor.UDM.Client
                     {
                         log.ErrorFormat("{0} attribute value '{1}' is not an integer", key, value);
                     }
-                    port = portNumber;
+                    else
+                        port = portNumber;
                     break;
 
                 case PROPERTY_NAME_STRATEGY :

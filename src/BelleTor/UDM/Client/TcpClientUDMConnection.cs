@@ -222,7 +222,7 @@ namespace BelleTor.UDM.Client
                     // A read timeout is not a connection failure: the connection stays usable and
                     // false is returned, with any partial bytes in message. Those bytes are not
                     // kept, so the rest of that line arrives as a new message on the next call.
-                    if (se.ErrorCode == 10060)  // 10060 == WSATIMEDOUT
+                    if (se.SocketErrorCode == SocketError.TimedOut || se.SocketErrorCode == SocketError.WouldBlock)
                     {
                         if (inputBufferFill > 0)
                         {

@@ -112,7 +112,7 @@ namespace BelleTor.UDM.Client
         #endregion
 
         private static Regex percentageRegEx = new Regex(
-            "%(?<code>[0-9a-f][0-9a-f])", RegexOptions.Compiled);
+            "%(?<code>[0-9a-fA-F][0-9a-fA-F])", RegexOptions.Compiled);
 
         #endregion
 
@@ -541,7 +541,7 @@ namespace BelleTor.UDM.Client
         }
 
         /// <summary>
-        /// Reverses percent encoding: each "%xx" (lower-case hex only) becomes that byte, then the
+        /// Reverses percent encoding: each "%xx" (either case of hex) becomes that byte, then the
         /// bytes are read as UTF-8. E.g. "a%20b" gives "a b", "%c3%a4" gives the two bytes C3 A4
         /// and so one character.
         /// </summary>

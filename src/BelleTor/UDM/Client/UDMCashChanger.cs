@@ -2083,16 +2083,14 @@ namespace BelleTor.UDM.Client
         /// <summary>
         /// This methods resets the statistics of the device.
         /// </summary>
-        /// <param name="statistic">(ignored)</param>
+        /// <param name="statistic">Name of the statistic.</param>
         public override void ResetStatistic(String statistic)
         {
-            // The statistic name is only checked here; the call always resets all statistics
-            // because the name is not passed to the server.
             UDMCommon.checkParams(statistic);
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("resetStatistics"));
+                IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("resetStatistics").withArgument(statistic));
                 UDMCommon.checkForError("ResetStatistic", utilAnswer);
 
             }

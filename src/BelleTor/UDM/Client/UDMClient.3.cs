@@ -3,7 +3,6 @@ using ApplicationSpace.Contract;
 using Microsoft.PointOfService;
 
 using BelleTor.UDM.Client.Contract;
-using BelleTor.UDM.Json;
 
 
 namespace BelleTor.UDM.Client

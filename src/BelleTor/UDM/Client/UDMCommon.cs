@@ -379,16 +379,16 @@ namespace BelleTor.UDM.Client
         /// <returns>array list of CashCount out of the CashCounts string</returns>
         internal static CashCount[] convertToCashCountArray(String javaPOSCashCountsString)
         {
-            // separate the description of notes and coins
-            string strCashNotes = javaPOSCashCountsString;
-            string strCashCoins = string.Empty;
-            // Notes come before ';' and coins after it; without ';' the whole string is read as
-            // notes. Only the first two parts are used, so text after a second ';' is ignored.
+            // separate the description of coins and notes
+            string strCashCoins = javaPOSCashCountsString;
+            string strCashNotes = string.Empty;
+            // Coins come before ';' and notes after it; without ';' the whole string is read as
+            // coins. Only the first two parts are used, so text after a second ';' is ignored.
             if (javaPOSCashCountsString.Contains(";"))
             {
                 string[] countsByType = javaPOSCashCountsString.Split(';');
-                strCashNotes = countsByType[0];
-                strCashCoins = countsByType[1];
+                strCashCoins = countsByType[0];
+                strCashNotes = countsByType[1];
             }
 
             // split the list of pairs: pairs are separated by comma, the devider ':' is used inside of pairs
@@ -421,17 +421,17 @@ namespace BelleTor.UDM.Client
         /// <returns>performCashCount() PropertyValue compatible string</returns>
         internal static string convertFromCashCounts(IEnumerable<CashCount> cashCounts)
         {
-            // The output always holds one ';', even with no counts at all. Example: bills 500:2
-            // and coin 50:10 give "500:2;50:10"; with no bills it begins with ";".
+            // The output always holds one ';', even with no counts at all. Example: coin 50:10
+            // and bills 500:2 give "50:10;500:2"; with no coins it begins with ";".
             StringBuilder javaPOSCashCounts = new StringBuilder();
             foreach(CashCount container in cashCounts)
             {
-                if (container.Type == CashCountType.Bill)
+                if (container.Type == CashCountType.Coin)
                 {
                     javaPOSCashCounts.Append(container.NominalValue).Append(":").Append(container.Count).Append(",");
                 }
             }
-            // Drops the trailing comma of the bill list; with no bills the builder is empty and
+            // Drops the trailing comma of the coin list; with no coins the builder is empty and
             // nothing is removed.
             if (javaPOSCashCounts.Length > 0)
             {
@@ -442,12 +442,12 @@ namespace BelleTor.UDM.Client
             // both times.
             foreach (CashCount container in cashCounts)
             {
-                if (container.Type == CashCountType.Coin)
+                if (container.Type == CashCountType.Bill)
                 {
                     javaPOSCashCounts.Append(container.NominalValue).Append(":").Append(container.Count).Append(",");
                 }
             }
-            // Only a trailing comma is removed here, since with no coins the last character is the
+            // Only a trailing comma is removed here, since with no bills the last character is the
             // ';' that must stay.
             if (javaPOSCashCounts.Length > 0 && javaPOSCashCounts[javaPOSCashCounts.Length - 1] == ',')
             {

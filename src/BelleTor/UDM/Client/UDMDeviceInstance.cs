@@ -4,8 +4,8 @@ using BelleTor.UDM.Client.Contract;
 namespace BelleTor.UDM.Client
 {
     /// <summary>
-    /// One server-side instance; it subscribes to all client events, so each instance sees events
-    /// of every instance number.
+    /// One server-side instance; it subscribes to all client events and raises those that carry
+    /// its instance number.
     /// </summary>
     internal sealed class UDMDeviceInstance : IUDMDeviceInstance
     {
@@ -26,7 +26,8 @@ namespace BelleTor.UDM.Client
         #region internal members
         private void OnUDMEvent(UDMClient udmClient, UDMEvent udmEvent)
         {
-            raiseUDMEvent(udmEvent.PosEventArguments);
+            if (udmEvent.InstanceNumber == instanceNumber)
+                raiseUDMEvent(udmEvent.PosEventArguments);
         }
         /// <summary>
         /// Once set, this flag is never cleared here, so the instance stays closed even after a

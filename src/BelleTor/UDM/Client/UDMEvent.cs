@@ -90,7 +90,7 @@ namespace BelleTor.UDM.Client
                     if (match.Groups["null"].Success)
 			            eventString = null;
 		            else
-			            eventString = match.Groups["string"].Value;
+			            eventString = UDMAnswer.decodeUDMString(match.Groups["string"].Value);
                     return new UDMEvent(instanceNumber, new DirectIOEventArgs(eventNumber, data, eventString));
                 }
                 log.ErrorFormat("wrong event message '{0}'; could not be parsed", message);

@@ -859,10 +859,8 @@ namespace BelleTor.UDM.Client
             checkConnection();
             try
             {
-                // The statistic argument is checked but not passed on, so the call resets the
-                // statistics with no argument.
                 UDMCommon.checkForError("ResetStatistic",
-                    udmDevice.call(udmDevice.method("resetStatistics")));
+                    udmDevice.call(udmDevice.method("resetStatistics").withArgument(statistic)));
             }
             catch (Exception ex)
             {
@@ -895,14 +893,14 @@ namespace BelleTor.UDM.Client
             switch (statistics)
             { 
                 // An empty name selects all statistics. The "M_" and "U_" prefixes select the
-                // manufacturer and user groups.
+                // manufacturer and UPOS groups.
                 case StatisticCategories.All:
                     preparedStatistics = string.Empty;
                     break;
                 case StatisticCategories.Manufacturer:
                     preparedStatistics = "M_";
                     break;
-                case StatisticCategories.User:
+                case StatisticCategories.Upos:
                     preparedStatistics = "U_";
                     break;
                 default:
@@ -985,7 +983,7 @@ namespace BelleTor.UDM.Client
                 case StatisticCategories.Manufacturer:
                     preparedStatistics = "M_";
                     break;
-                case StatisticCategories.User:
+                case StatisticCategories.Upos:
                     preparedStatistics = "U_";
                     break;
                 default:
@@ -1075,14 +1073,14 @@ namespace BelleTor.UDM.Client
             switch (statistics)
             {
                 case StatisticCategories.All:
-                    // The category prefix is followed by "=value", so User with value 5 sends
+                    // The category prefix is followed by "=value", so Upos with value 5 sends
                     // "U_=5".
                     preparedStatistics = "=";
                     break;
                 case StatisticCategories.Manufacturer:
                     preparedStatistics = "M_=";
                     break;
-                case StatisticCategories.User:
+                case StatisticCategories.Upos:
                     preparedStatistics = "U_=";
                     break;
                 default:

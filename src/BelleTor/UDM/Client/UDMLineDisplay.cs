@@ -2260,7 +2260,7 @@ namespace BelleTor.UDM.Client
                 case StatisticCategories.Manufacturer:
                     udmStatistics = "M_";
                     break;
-                case StatisticCategories.UnifiedPos:
+                case StatisticCategories.Upos:
                     udmStatistics = "U_";
                     break;
                 default:
@@ -2343,7 +2343,7 @@ namespace BelleTor.UDM.Client
                 case StatisticCategories.Manufacturer:
                     udmStatistics = "M_";
                     break;
-                case StatisticCategories.UnifiedPos:
+                case StatisticCategories.Upos:
                     udmStatistics = "U_";
                     break;
                 default:
@@ -2492,7 +2492,7 @@ namespace BelleTor.UDM.Client
                 case StatisticCategories.Manufacturer:
                     udmStatistics = "M_=";
                     break;
-                case StatisticCategories.UnifiedPos:
+                case StatisticCategories.Upos:
                     udmStatistics = "U_=";
                     break;
                 default:

@@ -1619,7 +1619,7 @@ namespace BelleTor.UDM.Client
 				case Microsoft.PointOfService.StatisticCategories.Manufacturer:
 					argumentString = "M_";
 					break;
-				case Microsoft.PointOfService.StatisticCategories.Unified:
+				case Microsoft.PointOfService.StatisticCategories.Upos:
 					argumentString = "U_";
 					break;
 				default:
@@ -1707,7 +1707,7 @@ namespace BelleTor.UDM.Client
 				case Microsoft.PointOfService.StatisticCategories.Manufacturer:
 					argumentString = "M_";
 					break;
-				case Microsoft.PointOfService.StatisticCategories.Unified:
+				case Microsoft.PointOfService.StatisticCategories.Upos:
 					argumentString = "U_";
 					break;
 				default:
@@ -1797,7 +1797,7 @@ namespace BelleTor.UDM.Client
 				case StatisticCategories.Manufacturer:
 					argumentString = "M_=";
 					break;
-				case StatisticCategories.Unified:
+				case StatisticCategories.Upos:
 					argumentString = "U_=";
 					break;
 				default:

@@ -1875,7 +1875,7 @@ namespace BelleTor.UDM.Client {
             UDMCommon.checkParams(statistic);
             this.checkConnection();
             try {
-                UDMCommon.checkForError("ResetStatistic", this.udmDevice.call(this.udmDevice.method("resetStatistics")));
+                UDMCommon.checkForError("ResetStatistic", this.udmDevice.call(this.udmDevice.method("resetStatistics").withArgument(statistic)));
             }
             catch (Exception e) {
                 throw UDMCommon.asPosControlException(e);

@@ -1663,6 +1663,7 @@ namespace BelleTor.UDM.Client
                 // The integer array stands in for the JavaPOS weight output parameter, which comes
                 // back as return argument 1.
                 IUDMAnswer method = udmDevice.call(udmDevice.method("readWeight").withArgument(UDMCommon.dummyIntArray).withArgument(timeout));
+                UDMCommon.checkForError("ReadWeight", method);
                 IUDMCallAnswer callAnswer = method as IUDMCallAnswer;
                 // A missing output argument is reported as Failure instead of an index error.
                 if (callAnswer.ReturnArgumentsCount < 1)

@@ -241,7 +241,8 @@ namespace BelleTor.UDM.Client
     }
 
     /// <summary>
-    /// Single consumer of the request queue. It records each request in the pending-answer queue
+    /// Single consumer of the request queue. It records each request that expects an answer in the
+    /// pending-answer queue
     /// before sending, and handles the reconnect sentinel.
     /// </summary>
     internal sealed class UDMSendWorker: ActiveWorkerBase
@@ -327,9 +328,10 @@ namespace BelleTor.UDM.Client
                         }
                         while (State == ActiveWorkerState.Running);
                     } else {
-                        // The request is recorded before sending, so it is already pending by the
-                        // time the server can answer it.
-                        host.TaskQueues[pendingAnswerRequestQueue].Enqueue(udmRequest);
+                        // A request that expects an answer is recorded before sending, so it is
+                        // already pending by the time the server can answer it.
+                        if (udmRequest.AnswerExpected)
+                            host.TaskQueues[pendingAnswerRequestQueue].Enqueue(udmRequest);
                         udmConnection.sendMessage(udmRequest.asUDMCmdLine());
                         if (log.IsDebugEnabled)
                             log.DebugFormat("request '{0}' has been sent by UDM send thread", udmRequest.asUDMCmdLine());
