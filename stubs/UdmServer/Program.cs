@@ -215,7 +215,7 @@ namespace UdmServer
             {
                 line = line.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
-                try { Device(line); }
+                try { Device(line); Print("[stdin] " + line); }
                 catch (Exception e) { Console.Error.WriteLine("stdin: " + e.Message); }
             }
             Console.Error.WriteLine("stdin closed; still serving");

@@ -55,24 +55,30 @@ namespace P4DNUDMAdapter.Tests
         }
 
         /// <summary>
-        /// Types a line on the stand-in's input: an answer entry or an event.
+        /// Types a line on the stand-in's input, an answer entry or an event, and waits until the
+        /// stand-in has taken it.
         /// </summary>
         public void Input(string line)
         {
+            int count;
+            lock (lines)
+                count = lines.Count;
             process.StandardInput.WriteLine(line);
             process.StandardInput.Flush();
+            WaitFor("^\\[stdin\\] " + Regex.Escape(line) + "$", count);
         }
 
         /// <summary>
-        /// The first line the stand-in printed that matches; fails after five seconds.
+        /// The first line the stand-in printed, from the given one on, that matches; fails after
+        /// five seconds.
         /// </summary>
-        public Match WaitFor(string pattern)
+        public Match WaitFor(string pattern, int from = 0)
         {
             Regex regex = new Regex(pattern);
             DateTime end = DateTime.Now.AddSeconds(5);
             lock (lines)
             {
-                for (int seen = 0; ; )
+                for (int seen = from; ; )
                 {
                     for (; seen < lines.Count; seen++)
                     {
