@@ -242,8 +242,7 @@ namespace BelleTor.UDM.Client
 
     /// <summary>
     /// Single consumer of the request queue. It records each request that expects an answer in the
-    /// pending-answer queue
-    /// before sending, and handles the reconnect sentinel.
+    /// pending-answer queue before sending, and handles the reconnect sentinel.
     /// </summary>
     internal sealed class UDMSendWorker: ActiveWorkerBase
     {
