@@ -6,7 +6,8 @@
 //   mono UdmServer.exe [port]      (default 1131, port 0 picks a free one; 127.0.0.1 only)
 //
 // Standard output: "listening on 127.0.0.1:<port>" once, then every received line as
-// "[<connection>] <line>". Diagnostics go to standard error.
+// "[<connection>] <line>", and each line taken from standard input as "[stdin] <line>".
+// Diagnostics go to standard error.
 // Standard input is the device's side:
 //   <n> <method> <answer tail>   sets instance n's entry, e.g. 1 getScanData 0 "0123456789"
 //   <n> <method>                 removes that entry

@@ -6,17 +6,17 @@ using Xunit;
 namespace P4DNUDMAdapter.Tests
 {
     [Collection("udm")]
-    public class FiscalPrinterTests
+    public class FiscalAndCashTests
     {
         private readonly UdmServer server;
 
-        public FiscalPrinterTests(UdmServer server)
+        public FiscalAndCashTests(UdmServer server)
         {
             this.server = server;
         }
 
         [Fact]
-        public void ReceiptArrivesInOrderAndDateIsParsed()
+        public void FiscalPrinterReceiptArrivesInOrderAndDateIsParsed()
         {
             UDMFiscalPrinter printer = new UDMFiscalPrinter();
             int n = server.Open(printer, "Fiscal1");
@@ -44,20 +44,9 @@ namespace P4DNUDMAdapter.Tests
             }
             server.Expect(n, "dispose");
         }
-    }
-
-    [Collection("udm")]
-    public class CashChangerTests
-    {
-        private readonly UdmServer server;
-
-        public CashChangerTests(UdmServer server)
-        {
-            this.server = server;
-        }
 
         [Fact]
-        public void CashRequestsArriveAndCountsAreParsed()
+        public void CashChangerRequestsArriveAndCountsAreParsed()
         {
             UDMCashChanger changer = new UDMCashChanger();
             int n = server.Open(changer, "Changer1");

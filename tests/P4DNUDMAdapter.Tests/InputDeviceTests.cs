@@ -8,17 +8,17 @@ using Xunit;
 namespace P4DNUDMAdapter.Tests
 {
     [Collection("udm")]
-    public class MsrTests
+    public class InputDeviceTests
     {
         private readonly UdmServer server;
 
-        public MsrTests(UdmServer server)
+        public InputDeviceTests(UdmServer server)
         {
             this.server = server;
         }
 
         [Fact]
-        public void SwipeErrorResponseAndResetStatisticReachTheServer()
+        public void MsrSwipeErrorResponseAndResetStatisticReachTheServer()
         {
             UDMMSR msr = new UDMMSR();
             int n = server.Open(msr, "Msr1");
@@ -61,20 +61,9 @@ namespace P4DNUDMAdapter.Tests
             }
             server.Expect(n, "dispose");
         }
-    }
-
-    [Collection("udm")]
-    public class ScaleTests
-    {
-        private readonly UdmServer server;
-
-        public ScaleTests(UdmServer server)
-        {
-            this.server = server;
-        }
 
         [Fact]
-        public void ReadWeightGivesKilogramsAndServerErrorCode()
+        public void ScaleReadWeightGivesKilogramsAndServerErrorCode()
         {
             UDMScale scale = new UDMScale();
             int n = server.Open(scale, "Scale1");
@@ -98,20 +87,9 @@ namespace P4DNUDMAdapter.Tests
             }
             server.Expect(n, "dispose");
         }
-    }
-
-    [Collection("udm")]
-    public class KeylockTests
-    {
-        private readonly UdmServer server;
-
-        public KeylockTests(UdmServer server)
-        {
-            this.server = server;
-        }
 
         [Fact]
-        public void KeyPositionWaitStatusAndResetStatisticTravel()
+        public void KeylockKeyPositionWaitStatusAndResetStatisticTravel()
         {
             UDMKeylock keylock = new UDMKeylock();
             int n = server.Open(keylock, "Keylock1");
@@ -142,20 +120,9 @@ namespace P4DNUDMAdapter.Tests
             }
             server.Expect(n, "dispose");
         }
-    }
-
-    [Collection("udm")]
-    public class PosKeyboardTests
-    {
-        private readonly UdmServer server;
-
-        public PosKeyboardTests(UdmServer server)
-        {
-            this.server = server;
-        }
 
         [Fact]
-        public void KeyPressArrivesAsDataEventAndKeyData()
+        public void PosKeyboardKeyPressArrivesAsDataEventAndKeyData()
         {
             UDMPOSKeyboard keyboard = new UDMPOSKeyboard();
             int n = server.Open(keyboard, "Keyboard1");
@@ -178,20 +145,9 @@ namespace P4DNUDMAdapter.Tests
             }
             server.Expect(n, "dispose");
         }
-    }
-
-    [Collection("udm")]
-    public class PosPowerTests
-    {
-        private readonly UdmServer server;
-
-        public PosPowerTests(UdmServer server)
-        {
-            this.server = server;
-        }
 
         [Fact]
-        public void PowerStatesReadAndStandbyCarriesReason()
+        public void PosPowerStatesReadAndStandbyCarriesReason()
         {
             UDMPOSPower power = new UDMPOSPower();
             int n = server.Open(power, "Power1");
@@ -213,20 +169,9 @@ namespace P4DNUDMAdapter.Tests
             }
             server.Expect(n, "dispose");
         }
-    }
-
-    [Collection("udm")]
-    public class MicrTests
-    {
-        private readonly UdmServer server;
-
-        public MicrTests(UdmServer server)
-        {
-            this.server = server;
-        }
 
         [Fact]
-        public void InsertionAndChequeDataTravel()
+        public void MicrInsertionAndChequeDataTravel()
         {
             UDMMICR micr = new UDMMICR();
             int n = server.Open(micr, "Micr1");
@@ -255,20 +200,9 @@ namespace P4DNUDMAdapter.Tests
             }
             server.Expect(n, "dispose");
         }
-    }
-
-    [Collection("udm")]
-    public class RFIDScannerTests
-    {
-        private readonly UdmServer server;
-
-        public RFIDScannerTests(UdmServer server)
-        {
-            this.server = server;
-        }
 
         [Fact]
-        public void ReadTagsArgumentsAndTagData()
+        public void RFIDScannerReadTagsArgumentsAndTagData()
         {
             UDMRFIDScanner rfid = new UDMRFIDScanner();
             int n = server.Open(rfid, "Rfid1");
