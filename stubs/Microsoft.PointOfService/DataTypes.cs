@@ -89,32 +89,32 @@ namespace Microsoft.PointOfService
         public char To { get; private set; }
     }
 
-    public struct DisplayScreenMode
+    public class DisplayScreenMode
     {
-        public DisplayScreenMode(int columns, int rows)
+        public DisplayScreenMode(int rows, int columns)
         {
-            Columns = columns;
             Rows = rows;
+            Columns = columns;
         }
 
-        public int Columns { get; private set; }
         public int Rows { get; private set; }
+        public int Columns { get; private set; }
     }
 
     public struct ServiceIndex
     {
-        public ServiceIndex(int build, int minor, int major, int release)
+        public ServiceIndex(int indexOfCoinAcceptor, int indexOfCoinDispenser, int indexOfBillAcceptor, int indexOfBillDispenser)
         {
-            Build = build;
-            Minor = minor;
-            Major = major;
-            Release = release;
+            IndexOfCoinAcceptor = indexOfCoinAcceptor;
+            IndexOfCoinDispenser = indexOfCoinDispenser;
+            IndexOfBillAcceptor = indexOfBillAcceptor;
+            IndexOfBillDispenser = indexOfBillDispenser;
         }
 
-        public int Build { get; private set; }
-        public int Minor { get; private set; }
-        public int Major { get; private set; }
-        public int Release { get; private set; }
+        public int IndexOfCoinAcceptor { get; private set; }
+        public int IndexOfCoinDispenser { get; private set; }
+        public int IndexOfBillAcceptor { get; private set; }
+        public int IndexOfBillDispenser { get; private set; }
     }
 
     public class Statistic

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading;
 using BelleTor.UDM.Client;
 using Microsoft.PointOfService;
@@ -75,9 +76,9 @@ namespace P4DNUDMAdapter.Tests
             {
                 display.DisplayText("Total 1,50 €", DisplayTextMode.Reverse);
                 server.Expect(n, "displayText \"Total%201%2C50%20%E2%82%AC\" 2");
-                server.Input(n + " getScreenModeList 0 \"20x2%2C40x4\"");
+                server.Input(n + " getScreenModeList 0 \"2x20%2C4x40\"");
                 server.Input(n + " getCustomGlyphList 0 \"41%2D5A%2C61\"");
-                Assert.Equal(new[] { new DisplayScreenMode(20, 2), new DisplayScreenMode(40, 4) }, display.ScreenModeList);
+                Assert.Equal(new[] { "2x20", "4x40" }, display.ScreenModeList.Select(mode => mode.Rows + "x" + mode.Columns));
                 Assert.Equal(new[] { new RangeOfCharacters('A', 'Z'), new RangeOfCharacters('a', 'a') }, display.CustomGlyphList);
             }
             finally
