@@ -109,11 +109,6 @@ namespace ApplicationSpace
         /// </summary>
         public void Dispose()
         {
-            // Queues and the response bucket are disposed first so workers blocked in TryDequeue
-            // or TryGet return before their threads are joined.
-            _queueManager.Dispose();
-            _responseBucket.Dispose();
-
             foreach (ManagedActiveWorker managedThread in _runningWorkers)
             {
                 managedThread.Worker.Stop();
@@ -133,6 +128,11 @@ namespace ApplicationSpace
                     managedThread.Worker.State = ActiveWorkerState.Stopped;
                 }
             }
+
+            // Queues and the response bucket are disposed only after the workers have ended, so
+            // no worker posts to a disposed queue.
+            _queueManager.Dispose();
+            _responseBucket.Dispose();
         }
 
         /// <summary>

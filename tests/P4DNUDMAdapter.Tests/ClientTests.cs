@@ -114,6 +114,35 @@ namespace P4DNUDMAdapter.Tests
         }
 
         [Fact]
+        public void CloseOutlastsALatencyLongerThanTheWorkersJoin()
+        {
+            object threadEnd = null;
+            UnhandledExceptionEventHandler unhandled = (sender, e) => threadEnd = e.ExceptionObject;
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.CONFIG_FILE_NAME);
+            string saved = File.ReadAllText(file);
+            try
+            {
+                File.WriteAllText(file, saved.Replace("latencyTime=\"200\"", "latencyTime=\"3000\""));
+                ConfigurationManager.LoadConfig(ConfigurationManager.Configuration);
+                Assert.Equal(3000, ConfigurationManager.Configuration.LatencyTime);
+                UDMCashDrawer drawer = new UDMCashDrawer();
+                int n = server.Open(drawer, "Drawer10");
+                // The test host, unlike an application, outlives an exception that ends a thread.
+                AppDomain.CurrentDomain.UnhandledException += unhandled;
+                drawer.Close();
+                server.Expect(n, "dispose");
+                Assert.Equal(ControlState.Closed, drawer.State);
+                Assert.Null(threadEnd);
+            }
+            finally
+            {
+                AppDomain.CurrentDomain.UnhandledException -= unhandled;
+                File.WriteAllText(file, saved);
+                ConfigurationManager.LoadConfig(ConfigurationManager.Configuration);
+            }
+        }
+
+        [Fact]
         public void DisconnectClosesCallsUntilReopenedOnTheServerBack()
         {
             UDMCashDrawer drawer = new UDMCashDrawer();

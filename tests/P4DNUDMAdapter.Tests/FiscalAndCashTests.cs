@@ -69,6 +69,11 @@ namespace P4DNUDMAdapter.Tests
                 changer.AdjustCashCounts(new[] { new CashCount(CashCountType.Bill, 1000, 3), new CashCount(CashCountType.Coin, 50, 2) });
                 server.Expect(n, "adjustCashCounts \"50:2;1000:3\"");
 
+                // One byte per unit, lowest first: coin acceptor, coin dispenser, bill acceptor, bill dispenser.
+                server.Input(n + " getServiceIndex 0 50528769");
+                ServiceIndex index = changer.ServiceIndex;
+                Assert.Equal(new[] { 1, 2, 3, 3 }, new[] { index.IndexOfCoinAcceptor, index.IndexOfCoinDispenser, index.IndexOfBillAcceptor, index.IndexOfBillDispenser });
+
                 changer.ResetStatistic("HoursPoweredCount");
                 server.Expect(n, "resetStatistics \"HoursPoweredCount\"");
             }

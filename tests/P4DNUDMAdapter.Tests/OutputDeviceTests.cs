@@ -77,9 +77,9 @@ namespace P4DNUDMAdapter.Tests
                 display.DisplayText("Total 1,50 €", DisplayTextMode.Reverse);
                 server.Expect(n, "displayText \"Total%201%2C50%20%E2%82%AC\" 2");
                 server.Input(n + " getScreenModeList 0 \"2x20%2C4x40\"");
-                server.Input(n + " getCustomGlyphList 0 \"41%2D5A%2C61\"");
+                server.Input(n + " getCustomGlyphList 0 \"0141%2D017F%2Ce0%2Dff%2C61\"");
                 Assert.Equal(new[] { "2x20", "4x40" }, display.ScreenModeList.Select(mode => mode.Rows + "x" + mode.Columns));
-                Assert.Equal(new[] { new RangeOfCharacters('A', 'Z'), new RangeOfCharacters('a', 'a') }, display.CustomGlyphList);
+                Assert.Equal(new[] { new RangeOfCharacters('\u0141', '\u017F'), new RangeOfCharacters('\u00E0', '\u00FF'), new RangeOfCharacters('a', 'a') }, display.CustomGlyphList);
             }
             finally
             {

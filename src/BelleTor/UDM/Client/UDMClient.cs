@@ -267,12 +267,10 @@ namespace BelleTor.UDM.Client
 			            log.DebugFormat("UDM CLOSED error has been enqueued for request '{0}' due to disconnect situation", request.asUDMCmdLine());
 		            return;
 	            }
+	            this.appSpace.TaskQueues[this.requestQueue].Enqueue(request);
+	            if (log.IsDebugEnabled)
+		            log.DebugFormat("UDM request '{0}' has been enqueued", request.asUDMCmdLine());
             }
-            // Enqueued outside the lock, so a disconnect signalled right after the check can still
-            // let this request through.
-            this.appSpace.TaskQueues[this.requestQueue].Enqueue(request);
-			if (log.IsDebugEnabled)
-				log.DebugFormat("UDM request '{0}' has been enqueued", request.asUDMCmdLine());
         }
         /// <summary>
         /// Waits without limit; it returns only because every request, even on disconnect, gets an

@@ -489,9 +489,9 @@ namespace BelleTor.UDM.Client
         /// <returns>the converted ServiceIndex</returns>
         internal static ServiceIndex convertToServiceIndex(int javaPOSPropertyValue)
         {
-            // Each of the four lowest 4-bit fields becomes one ServiceIndex part, lowest nibble
-            // first. Example: 0x4321 gives 1, 2, 3, 4; bits above bit 15 are ignored.
-            return new ServiceIndex(javaPOSPropertyValue & 0xF, (javaPOSPropertyValue>>4) & 0xF, (javaPOSPropertyValue>>8) & 0xF, (javaPOSPropertyValue>>12)&0xF);
+            // Each of the four bytes becomes one ServiceIndex part, lowest byte first.
+            // Example: 0x03030201 gives 1, 2, 3, 3.
+            return new ServiceIndex(javaPOSPropertyValue & 0xFF, (javaPOSPropertyValue>>8) & 0xFF, (javaPOSPropertyValue>>16) & 0xFF, (javaPOSPropertyValue>>24)&0xFF);
         }
 
         /// <summary>
@@ -793,8 +793,8 @@ namespace BelleTor.UDM.Client
             int index = 0;
             foreach(string range in ranges)
             {
-                // Exactly one hex match per range is required; input with lowercase hex letters or
-                // other characters that split into several matches is rejected.
+                // Exactly one hex match per range is required; input with other characters that
+                // split into several matches is rejected.
                 MatchCollection matches = customGlyphListRegEx.Matches(range);
                 if (matches.Count != 1)
                 {
@@ -823,10 +823,8 @@ namespace BelleTor.UDM.Client
                 {
                     toValue = fromValue;
                 }
-                // Only the low byte is kept, so a value above 0xFF wraps. Example: 0x141 gives
-                // character 0x41.
-                char fromChar = (char)(fromValue & 0xFF);
-                char toChar = (char)(toValue & 0xFF);
+                char fromChar = (char)fromValue;
+                char toChar = (char)toValue;
                 ret[index] = new RangeOfCharacters(fromChar, toChar);
                 index++;
             }
@@ -836,7 +834,7 @@ namespace BelleTor.UDM.Client
         /// <summary>
         /// regular expression to extract a UPOS hex character range (from-to) of the CustomGlyphList (see convertToRangeOfCharacters())
         /// </summary>
-        private static Regex customGlyphListRegEx = new Regex(@"(?<from>[0-9A-F]+)(-(?<to>[0-9A-F]+))?", RegexOptions.Compiled);
+        private static Regex customGlyphListRegEx = new Regex(@"(?<from>[0-9a-fA-F]+)(-(?<to>[0-9a-fA-F]+))?", RegexOptions.Compiled);
 
         /// <summary>
         /// regular expression to extract UPOS format (columnsxrows) of a screen mode (see convertToDisplayScreenModes())
