@@ -111,9 +111,15 @@ namespace ApplicationSpace.Core
                 DateTime t = DateTime.Now;
                 if (!waitingTryDequeueCall.Wait(timeout))
                 {
-                    // Marks the waiter so Enqueue skips it and closes its event.
-                    waitingTryDequeueCall.TimedOut();
-                    return false;
+                    lock (_waitingTryDequeueCalls)
+                    {
+                        if (!waitingTryDequeueCall.Wait(0))
+                        {
+                            // Marks the waiter so Enqueue skips it and closes its event.
+                            waitingTryDequeueCall.TimedOut();
+                            return false;
+                        }
+                    }
                 }
                 timeout -= (int)DateTime.Now.Subtract(t).TotalMilliseconds;
             }
@@ -140,9 +146,13 @@ namespace ApplicationSpace.Core
                 {
                     while (_waitingTryDequeueCalls.Count > 0)
                     {
-                        // Each waiter is marked timed out so Enqueue skips it and its event is
-                        // closed. A caller waiting without a timeout gets no signal here.
-                        _waitingTryDequeueCalls.Dequeue().TimedOut();
+                        // Each waiter still waiting is signalled so it wakes, sees the disposed
+                        // state and returns false.
+                        TryDequeueCall waitingTryDequeueCall = _waitingTryDequeueCalls.Dequeue();
+                        if (!waitingTryDequeueCall.IsTimedOut)
+                        {
+                            waitingTryDequeueCall.Continue();
+                        }
                     }
                 }
             }
