@@ -50,10 +50,10 @@ namespace BelleTor.UDM.Client
                     udmClientInstances[uposCategory] =
                       udmClientInstances[uposCategory] + 1;
                 }
+                // Read under the lock on udmClients; the entry stays in place after it because this
+                // call's own count keeps it above zero.
+                udmClient = udmClients[uposCategory];
             }
-            // Read outside the lock on udmClients; the entry stays in place here because this
-            // call's own count keeps it above zero.
-            udmClient = udmClients[uposCategory];
 
             // Serialises requests on one client so create and release calls of the same category
             // never interleave.
@@ -74,8 +74,11 @@ namespace BelleTor.UDM.Client
 
             if (udmDevice != null)
             {
-                // Written without a lock, unlike the other two maps.
-                udmInstanceCategory[udmDevice] = uposCategory;
+                // Written under its own lock, like the other two maps.
+                lock (udmInstanceCategory)
+                {
+                    udmInstanceCategory[udmDevice] = uposCategory;
+                }
             }
 
             log.DebugFormat(  // verbose log
@@ -96,13 +99,17 @@ namespace BelleTor.UDM.Client
 
             // Only instances handed out by this factory can be released; a second release of the
             // same instance lands here.
-            if (!udmInstanceCategory.ContainsKey(instance))
+            string uposCategory;
+            lock (udmInstanceCategory)
             {
-                throw new ArgumentException(
-                    "releaseInstance: instance object unknown");
-            }
+                if (!udmInstanceCategory.ContainsKey(instance))
+                {
+                    throw new ArgumentException(
+                        "releaseInstance: instance object unknown");
+                }
 
-            string uposCategory = udmInstanceCategory[instance];
+                uposCategory = udmInstanceCategory[instance];
+            }
 
             UDMClient udmClient;
             lock (udmClients)
@@ -122,7 +129,10 @@ namespace BelleTor.UDM.Client
             }
 
             // Removed last, so a failing release request leaves the instance registered.
-            udmInstanceCategory.Remove(instance);
+            lock (udmInstanceCategory)
+            {
+                udmInstanceCategory.Remove(instance);
+            }
 
             log.DebugFormat( // verbose log
                              "releaseInstance: UDM device instance for category {0} released",
