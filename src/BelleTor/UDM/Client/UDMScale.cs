@@ -1640,6 +1640,7 @@ namespace BelleTor.UDM.Client
                 // returns to closed. Any later call then fails with Closed.
                 if (connected && udmDeviceInstanceFactory != null && udmDevice != null)
                 {
+                    udmDevice.UDMEvent -= onUDMEvent;
                     udmDeviceInstanceFactory.releaseInstance(udmDevice);
                     connected = false;
                 }
