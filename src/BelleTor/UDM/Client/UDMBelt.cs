@@ -1598,9 +1598,10 @@ namespace BelleTor.UDM.Client
 			catch (Exception e)
 			{
 				// If the remote open fails, the instance is released and connected is reset, so a
-				// later Open starts cleanly. The event handler is not detached on this path.
+				// later Open starts cleanly. The event handler is detached first, as in Close.
 				if (connected && udmDeviceInstanceFactory != null && udmDevice != null)
 				{
+					udmDevice.UDMEvent -= onUDMEvent;
 					udmDeviceInstanceFactory.releaseInstance(udmDevice);
 					connected = false;
 				}

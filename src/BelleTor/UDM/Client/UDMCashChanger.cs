@@ -1995,6 +1995,7 @@ namespace BelleTor.UDM.Client
                 // clean up.
                 if (this.connected && udmDeviceInstanceFactory != null && udmDevice != null)
                 {
+                    this.udmDevice.UDMEvent -= new UDMEventHandler(this.onUDMEvent);
                     udmDeviceInstanceFactory.releaseInstance(udmDevice);
                     connected = false;
                 }

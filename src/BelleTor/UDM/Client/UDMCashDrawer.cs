@@ -997,6 +997,7 @@ namespace BelleTor.UDM.Client
                 {
                     // connected is only true here if the locked block above succeeded, so only an
                     // instance that was actually created gets released.
+                    udmDevice.UDMEvent -= onUDMEvent;
                     udmDeviceInstanceFactory.releaseInstance(udmDevice);
                     connected = false;
                 }

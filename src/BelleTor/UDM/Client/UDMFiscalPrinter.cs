@@ -3844,6 +3844,7 @@ namespace BelleTor.UDM.Client
                 // If the remote open fails, the instance is handed back to the factory and
                 // connected is reset, so the next Open starts from a clean state.
                 if (connected && udmDeviceInstanceFactory != null && udmDevice != null) {
+                    udmDevice.UDMEvent -= onUDMEvent;
                     udmDeviceInstanceFactory.releaseInstance(udmDevice);
                     connected = false;
                 }

@@ -821,10 +821,11 @@ namespace BelleTor.UDM.Client
             catch (Exception ex)
             {
                 // Releases the instance when the server-side open fails, so Open can be called
-                // again. The event handler attached above is not detached on this path.
+                // again. The event handler attached above is detached first, as in Close.
                 if (connected && udmDeviceInstanceFactory!=null 
                     && udmDevice!=null)
                 {
+                    udmDevice.UDMEvent -= new UDMEventHandler(onUDMEvent);
                     udmDeviceInstanceFactory.releaseInstance(udmDevice);
                     connected = false;
                 }

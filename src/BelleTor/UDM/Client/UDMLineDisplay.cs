@@ -2138,6 +2138,7 @@ namespace BelleTor.UDM.Client
                 // adapter returns to not opened, so the application may call Open again.
                 if (connected && udmDeviceInstanceFactory != null && udmDevice != null)
                 {
+                    udmDevice.UDMEvent -= onUDMEvent;
                     udmDeviceInstanceFactory.releaseInstance(udmDevice);
                     connected = false;
                 }

@@ -1532,9 +1532,10 @@ namespace BelleTor.UDM.Client
 			{
 				// If the remote open fails, the instance created in the first phase is released
 				// and connected is cleared, so a later Open starts fresh. The event subscription
-				// is not removed here.
+				// is removed first, as in Close.
 				if ((connected) && (udmDeviceInstanceFactory != null) && (udmDevice != null))
 				{
+					udmDevice.UDMEvent -= onUDMEvent;
 					udmDeviceInstanceFactory.releaseInstance(udmDevice);
 					connected = false;
 				}

@@ -1843,6 +1843,7 @@ namespace BelleTor.UDM.Client {
             }
             catch (Exception e) {
                 if (this.connected && this.udmDeviceInstanceFactory != null && this.udmDevice != null) {
+                    this.udmDevice.UDMEvent -= new UDMEventHandler(this.onUDMEvent);
                     this.udmDeviceInstanceFactory.releaseInstance(this.udmDevice);
                     this.connected = false;
                 }

@@ -1200,6 +1200,7 @@ namespace BelleTor.UDM.Client
 				// so every other member reports Closed.
 				if (connected && udmDeviceInstanceFactory != null && udmDevice != null)
 				{
+					udmDevice.UDMEvent -= onUDMEvent;
 					udmDeviceInstanceFactory.releaseInstance(udmDevice);
 					connected = false;
 				}

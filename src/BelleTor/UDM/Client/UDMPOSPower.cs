@@ -1129,9 +1129,10 @@ namespace BelleTor.UDM.Client
       {
         // Releases the instance only if the first block got as far as setting connected; if the
         // failure was in creation, nothing is held and connected is already false. The event
-        // handler added at registration is not removed here, unlike in Close.
+        // handler added at registration is removed first, as in Close.
         if ( connected == true && udmDeviceInstanceFactory != null && udmDevice != null )
         {
+          udmDevice.UDMEvent -= new UDMEventHandler(onUDMEvent);
           udmDeviceInstanceFactory.releaseInstance(udmDevice);
           connected = false;
         }

@@ -3883,6 +3883,7 @@ namespace BelleTor.UDM.Client
                 // later Open then starts from the closed state, and the other calls report Closed.
                 if (connected && udmDeviceInstanceFactory != null && udmDevice != null)
                 {
+                    udmDevice.UDMEvent -= new UDMEventHandler(onUDMEvent);
                     udmDeviceInstanceFactory.releaseInstance(udmDevice);
                     connected = false;
                 }

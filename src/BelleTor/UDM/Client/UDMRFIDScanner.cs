@@ -1327,6 +1327,7 @@ public override void Open()
                         if (udmDevice != null)
                         {
                             // "rollback"
+                            udmDevice.UDMEvent -= onUDMEvent;
                             udmDeviceInstanceFactory.releaseInstance(udmDevice);
                             connected = false;
                         }

@@ -1292,6 +1292,7 @@ namespace BelleTor.UDM.Client
                 // closed, so that a later Open can try again.
                 if (connected && udmDeviceInstanceFactory != null && udmDevice != null)
                 {
+                    udmDevice.UDMEvent -= onUDMEvent;
                     udmDeviceInstanceFactory.releaseInstance(udmDevice);
                     connected = false;
                 }

@@ -1100,7 +1100,8 @@ namespace BelleTor.UDM.Client
                     udmDeviceInstanceFactory != null &&
                     udmDevice != null)
                 {
-                    // The event handler is not detached on this path, unlike in Close.
+                    // The event handler is detached first, as in Close.
+                    udmDevice.UDMEvent -= onUDMEvent;
                     udmDeviceInstanceFactory.releaseInstance(udmDevice);
                     connected = false;
                 }
