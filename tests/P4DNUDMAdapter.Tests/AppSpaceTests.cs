@@ -61,5 +61,21 @@ namespace P4DNUDMAdapter.Tests
                 Assert.IsType<InvalidOperationException>(failure);
             }
         }
+
+        [Fact]
+        public void DisposeEndsAWaitWithoutTimeout()
+        {
+            AppSpace space = new AppSpace();
+            space.TaskQueues.CreateQueue("jobs");
+            bool taken = true;
+            ITask task;
+            Thread waiter = new Thread(() => taken = space.TaskQueues["jobs"].TryDequeue(out task, -1));
+            waiter.IsBackground = true;
+            waiter.Start();
+            Thread.Sleep(200);
+            space.Dispose();
+            Assert.True(waiter.Join(5000));
+            Assert.False(taken);
+        }
     }
 }
