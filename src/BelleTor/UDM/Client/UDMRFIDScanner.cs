@@ -1010,9 +1010,9 @@ public override String CheckHealth(HealthCheckLevel level)
                 return logMethodCallReturnWithValue<String>("CheckHealth", CheckHealthText);
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             
         }
@@ -1031,9 +1031,9 @@ public override void Claim(Int32 timeout)
                 
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("Claim");
         }
@@ -1048,9 +1048,9 @@ public override void ClearInput()
                 UDMCommon.checkForError("ClearInput", udmDevice.call(udmDevice.method("clearInput")));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("ClearInput");
         }
@@ -1065,9 +1065,9 @@ public override void ClearInputProperties()
                 UDMCommon.checkForError("ClearInputProperties", udmDevice.call(udmDevice.method("clearInputProperties")));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("ClearInputProperties");
         }
@@ -1082,9 +1082,9 @@ public override void ClearOutput()
                 UDMCommon.checkForError("ClearOutput", udmDevice.call(udmDevice.method("clearOutput")));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("ClearOutput");
         }
@@ -1148,9 +1148,9 @@ public override CompareFirmwareResult CompareFirmwareVersion(String firmwareFile
                 return logMethodCallReturnWithValue<CompareFirmwareResult>("CompareFirmwareVersion", (CompareFirmwareResult)callAnswer.ReturnValue<Int32[]>()[0]);
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             
         }
@@ -1159,22 +1159,22 @@ public override DirectIOData DirectIO(Int32 command, Int32 data, Object obj)
         {
             logMethodCall("DirectIO", new Object[] { data, obj });
             Int32[] dataArray;
-            Object objectArray;
+            Object objectData;
             // convertDirectIOArguments packs data into an int array and obj into either a String
             // or a String[]. Only those two shapes can be sent.
-            UDMCommon.convertDirectIOArguments(data, obj, out dataArray, out objectArray);
+            UDMCommon.convertDirectIOArguments(data, obj, out dataArray, out objectData);
             checkConnection();
             
             try {
                 IUDMAnswer answer;
-                if (objectArray is String)
+                if (objectData is String)
                 {
-                    answer = udmDevice.call(udmDevice.method("directIO").withArgument(command).withArgument(dataArray).withArgument(objectArray as String));
+                    answer = udmDevice.call(udmDevice.method("directIO").withArgument(command).withArgument(dataArray).withArgument(objectData as String));
                 }
                 else
-                    if (objectArray is String[])
+                    if (objectData is String[])
                     {
-                        answer = udmDevice.call(udmDevice.method("directIO").withArgument(command).withArgument(dataArray).withArgument(objectArray as String[]));
+                        answer = udmDevice.call(udmDevice.method("directIO").withArgument(command).withArgument(dataArray).withArgument(objectData as String[]));
                     }
                     else
                     {
@@ -1197,9 +1197,9 @@ public override DirectIOData DirectIO(Int32 command, Int32 data, Object obj)
                 throw new PosControlException(errorMessage, ErrorCode.Failure);
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
         }
     /// <summary>See JavaPOS documentation.</summary> 
@@ -1215,9 +1215,9 @@ public override void DisableTag(Byte[] tagID, Int32 timeout, Byte[] password)
                 UDMCommon.checkForError("DisableTag", udmDevice.call(udmDevice.method("disableTag").withArgument(tagID).withArgument(timeout).withArgument(password)));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("DisableTag");
         }
@@ -1232,9 +1232,9 @@ public override void FirstTag()
                 UDMCommon.checkForError("FirstTag", udmDevice.call(udmDevice.method("firstTag")));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("FirstTag");
         }
@@ -1249,9 +1249,9 @@ public override void LockTag(Byte[] tagID, Int32 timeout, Byte[] password)
                 UDMCommon.checkForError("LockTag", udmDevice.call(udmDevice.method("lockTag").withArgument(tagID).withArgument(timeout).withArgument(password)));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("LockTag");
         }
@@ -1266,9 +1266,9 @@ public override void NextTag()
                 UDMCommon.checkForError("NextTag", udmDevice.call(udmDevice.method("nextTag")));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("NextTag");
         }
@@ -1303,8 +1303,8 @@ public override void Open()
                     udmDevice.UDMEvent += onUDMEvent;
                     connected = true;
                 }
-        } catch (Exception blaah) {
-            throw UDMCommon.asPosControlException(blaah);
+        } catch (Exception e) {
+            throw UDMCommon.asPosControlException(e);
         }
             
             
@@ -1316,7 +1316,7 @@ public override void Open()
                 IUDMAnswer answer = udmDevice.call(udmDevice.method("open").withArgument(javaPOSOpenName));
                 UDMCommon.checkForError("Open", answer);
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
                 // If the remote open fails, the freshly created instance is released and connected
                 // is cleared, so the object is left closed.
@@ -1333,7 +1333,7 @@ public override void Open()
                         }
                     }
                 }
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("Open");
         }
@@ -1348,9 +1348,9 @@ public override void PreviousTag()
                 UDMCommon.checkForError("PreviousTag", udmDevice.call(udmDevice.method("previousTag")));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("PreviousTag");
         }
@@ -1367,9 +1367,9 @@ public override void ReadTags(RFIDReadOptions cmd, Byte[] filterID, Byte[] filte
                 UDMCommon.checkForError("ReadTags", udmDevice.call(udmDevice.method("readTags").withArgument((Int32)cmd).withArgument(filterID).withArgument(filtermask).withArgument(start).withArgument(length).withArgument(timeout).withArgument(password)));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("ReadTags");
         }
@@ -1384,9 +1384,9 @@ public override void Release()
                 UDMCommon.checkForError("Release", udmDevice.call(udmDevice.method("release")));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("Release");
         }
@@ -1401,9 +1401,9 @@ public override void ResetStatistic(String statistic)
                 UDMCommon.checkForError("ResetStatistic", udmDevice.call(udmDevice.method("resetStatistics").withArgument(statistic)));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
         }
     /// <summary>See JavaPOS documentation.</summary> 
@@ -1417,9 +1417,9 @@ public override void ResetStatistics(String[] statistics)
                 UDMCommon.checkForError("ResetStatistics", udmDevice.call(udmDevice.method("resetStatistics").withArgument(String.Join(",", statistics))));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
         }
     /// <summary>See JavaPOS documentation.</summary> 
@@ -1464,9 +1464,9 @@ public override void ResetStatistics(StatisticCategories statistics)
                 UDMCommon.checkForError("ResetStatistics", udmDevice.call(udmDevice.method("resetStatistics").withArgument(statisticsPrefix)));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
         }
     /// <summary>See JavaPOS documentation.</summary> 
@@ -1479,9 +1479,9 @@ public override void ResetStatistics()
                 UDMCommon.checkForError("ResetStatistics", udmDevice.call(udmDevice.method("resetStatistics").withArgument("")));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
         }
     /// <summary>See JavaPOS documentation.</summary> 
@@ -1498,9 +1498,9 @@ public override String RetrieveStatistic(String statistic)
                 return (answer as IUDMCallAnswer).ReturnValue<String>();
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             
         }
@@ -1516,9 +1516,9 @@ public override String RetrieveStatistics(String[] statistics)
                 return (answer as IUDMCallAnswer).ReturnValue<String>();
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             
         }
@@ -1562,9 +1562,9 @@ public override String RetrieveStatistics(StatisticCategories statistics)
                 return (answer as IUDMCallAnswer).ReturnValue<String>();
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             
         }
@@ -1580,9 +1580,9 @@ public override String RetrieveStatistics()
                 return (answer as IUDMCallAnswer).ReturnValue<String>();
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             
         }
@@ -1597,9 +1597,9 @@ public override void StartReadTags(RFIDReadOptions cmd, Byte[] filterID, Byte[] 
                 UDMCommon.checkForError("StartReadTags", udmDevice.call(udmDevice.method("startReadTags").withArgument((Int32)cmd).withArgument(filterID).withArgument(filtermask).withArgument(start).withArgument(length).withArgument(password)));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("StartReadTags");
         }
@@ -1614,9 +1614,9 @@ public override void StopReadTags(Byte[] password)
                 UDMCommon.checkForError("StopReadTags", udmDevice.call(udmDevice.method("stopReadTags").withArgument(password)));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("StopReadTags");
         }
@@ -1631,9 +1631,9 @@ public override void UpdateFirmware(String firmwareFileName)
                 UDMCommon.checkForError("UpdateFirmware", udmDevice.call(udmDevice.method("updateFirmware").withArgument(firmwareFileName)));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("UpdateFirmware");
         }
@@ -1649,16 +1649,16 @@ public override void UpdateStatistic(String name, Object value)
                 UDMCommon.checkForError("UpdateStatistic", udmDevice.call(udmDevice.method("updateStatistics").withArgument(name + "=" + value.ToString())));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
         }
     /// <summary>See JavaPOS documentation.</summary> 
 public override void UpdateStatistics(StatisticCategories statistics, Object value)
         {
             UDMCommon.checkParams(statistics, value);
-            String keyValueSeparator;
+            String statisticsString;
             // The category prefix already ends in "=". For example, Manufacturer with value 0
             // sends "M_=0", and All sends "=0".
             switch (statistics)
@@ -1666,19 +1666,19 @@ public override void UpdateStatistics(StatisticCategories statistics, Object val
                 
                 case StatisticCategories.All:
                 {
-                    keyValueSeparator = "=";
+                    statisticsString = "=";
                     break;
                 }
                 
                 case StatisticCategories.Manufacturer:
                 {
-                    keyValueSeparator = "M_=";
+                    statisticsString = "M_=";
                     break;
                 }
                 
                 case StatisticCategories.Upos:
                 {
-                    keyValueSeparator = "U_=";
+                    statisticsString = "U_=";
                     break;
                 }
                 
@@ -1693,16 +1693,16 @@ public override void UpdateStatistics(StatisticCategories statistics, Object val
             {
                 throw new PosControlException("An invalid parameter value was specified.", ErrorCode.Illegal);
             }
-            keyValueSeparator += value.ToString();
+            statisticsString += value.ToString();
             checkConnection();
             
             try {
-                UDMCommon.checkForError("UpdateStatistics", udmDevice.call(udmDevice.method("updateStatistics").withArgument(keyValueSeparator)));
+                UDMCommon.checkForError("UpdateStatistics", udmDevice.call(udmDevice.method("updateStatistics").withArgument(statisticsString)));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
         }
     /// <summary>See JavaPOS documentation.</summary> 
@@ -1734,9 +1734,9 @@ public override void UpdateStatistics(Statistic[] statistics)
                 UDMCommon.checkForError("UpdateStatistics", udmDevice.call(udmDevice.method("updateStatistics").withArgument(String.Join(",", statisticsArray))));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
         }
     /// <summary>See JavaPOS documentation.</summary> 
@@ -1750,9 +1750,9 @@ public override void WriteTagData(Byte[] tagID, Byte[] userdata, Int32 start, In
                 UDMCommon.checkForError("WriteTagData", udmDevice.call(udmDevice.method("writeTagData").withArgument(tagID).withArgument(userdata).withArgument(start).withArgument(timeout).withArgument(password)));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("WriteTagData");
         }
@@ -1769,9 +1769,9 @@ public override void WriteTagId(Byte[] sourceID, Byte[] destID, Int32 timeout, B
                 UDMCommon.checkForError("WriteTagId", udmDevice.call(udmDevice.method("writeTagID").withArgument(sourceID).withArgument(destID).withArgument(timeout).withArgument(password)));
                 
             }
-            catch (Exception blaah)
+            catch (Exception e)
             {
-                throw UDMCommon.asPosControlException(blaah);
+                throw UDMCommon.asPosControlException(e);
             }
             logMethodCallReturn("WriteTagId");
         }
