@@ -546,7 +546,7 @@ namespace BelleTor.UDM.Client
           int version = (answer as IUDMCallAnswer).ReturnValue<int>();
           // The service returns its version packed as one integer of the form major*1000000 +
           // minor*1000 + build; for example 1014002 becomes 1.14.2.
-          return logGetPropertyReturn("ServiceObjectVersion", new Version((int)(version / 1000000), (int)(version % 1000000 / 1000), (int)(version % 1000)));
+          return logGetPropertyReturn("ServiceObjectVersion", new Version(version / 1000000, version % 1000000 / 1000, version % 1000));
         }
         catch (Exception e)
         {
