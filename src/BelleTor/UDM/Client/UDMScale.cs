@@ -400,12 +400,12 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getCapCompareFirmwareVersion"));
-                    UDMCommon.checkForError("CapCompareFirmwareVersion", method);
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getCapCompareFirmwareVersion"));
+                    UDMCommon.checkForError("CapCompareFirmwareVersion", answer);
                     // The "as" cast yields null for an answer that is not a call answer. In that
                     // case the ReturnValue access throws, and the catch block wraps that
                     // exception.
-                    return logGetPropertyReturn("CapCompareFirmwareVersion", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    return logGetPropertyReturn("CapCompareFirmwareVersion", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -425,9 +425,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getCapDisplay"));
-                    UDMCommon.checkForError("CapDisplay", method);
-                    return logGetPropertyReturn("CapDisplay", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getCapDisplay"));
+                    UDMCommon.checkForError("CapDisplay", answer);
+                    return logGetPropertyReturn("CapDisplay", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -448,9 +448,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getCapDisplayText"));
-                    UDMCommon.checkForError("CapDisplayText", method);
-                    return logGetPropertyReturn("CapDisplayText", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getCapDisplayText"));
+                    UDMCommon.checkForError("CapDisplayText", answer);
+                    return logGetPropertyReturn("CapDisplayText", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -470,11 +470,11 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getCapPowerReporting"));
-                    UDMCommon.checkForError("CapPowerReporting", method);
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getCapPowerReporting"));
+                    UDMCommon.checkForError("CapPowerReporting", answer);
                     // The integer from the device service is cast straight to the enum. A value
                     // that has no named member passes through unchecked.
-                    return logGetPropertyReturn("CapPowerReporting", (PowerReporting)(method as IUDMCallAnswer).ReturnValue<int>());
+                    return logGetPropertyReturn("CapPowerReporting", (PowerReporting)(answer as IUDMCallAnswer).ReturnValue<int>());
                 }
                 catch (Exception e)
                 {
@@ -495,9 +495,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getCapPriceCalculating"));
-                    UDMCommon.checkForError("CapPriceCalculating", method);
-                    return logGetPropertyReturn("CapPriceCalculating", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getCapPriceCalculating"));
+                    UDMCommon.checkForError("CapPriceCalculating", answer);
+                    return logGetPropertyReturn("CapPriceCalculating", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -517,9 +517,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getCapStatisticsReporting"));
-                    UDMCommon.checkForError("CapStatisticsReporting", method);
-                    return logGetPropertyReturn("CapStatisticsReporting", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getCapStatisticsReporting"));
+                    UDMCommon.checkForError("CapStatisticsReporting", answer);
+                    return logGetPropertyReturn("CapStatisticsReporting", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -539,9 +539,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getCapStatusUpdate"));
-                    UDMCommon.checkForError("CapStatusUpdate", method);
-                    return logGetPropertyReturn("CapStatusUpdate", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getCapStatusUpdate"));
+                    UDMCommon.checkForError("CapStatusUpdate", answer);
+                    return logGetPropertyReturn("CapStatusUpdate", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -562,9 +562,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getCapTareWeight"));
-                    UDMCommon.checkForError("CapTareWeight", method);
-                    return logGetPropertyReturn("CapTareWeight", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getCapTareWeight"));
+                    UDMCommon.checkForError("CapTareWeight", answer);
+                    return logGetPropertyReturn("CapTareWeight", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -584,9 +584,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getCapUpdateFirmware"));
-                    UDMCommon.checkForError("CapUpdateFirmware", method);
-                    return logGetPropertyReturn("CapUpdateFirmware", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getCapUpdateFirmware"));
+                    UDMCommon.checkForError("CapUpdateFirmware", answer);
+                    return logGetPropertyReturn("CapUpdateFirmware", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -606,9 +606,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getCapUpdateStatistics"));
-                    UDMCommon.checkForError("CapUpdateStatistics", method);
-                    return logGetPropertyReturn("CapUpdateStatistics", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getCapUpdateStatistics"));
+                    UDMCommon.checkForError("CapUpdateStatistics", answer);
+                    return logGetPropertyReturn("CapUpdateStatistics", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -628,9 +628,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getCapZeroScale"));
-                    UDMCommon.checkForError("CapZeroScale", method);
-                    return logGetPropertyReturn("CapZeroScale", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getCapZeroScale"));
+                    UDMCommon.checkForError("CapZeroScale", answer);
+                    return logGetPropertyReturn("CapZeroScale", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -650,9 +650,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getCheckHealthText"));
-                    UDMCommon.checkForError("CheckHealthText", method);
-                    return logGetPropertyReturn("CheckHealthText", (method as IUDMCallAnswer).ReturnValue<string>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getCheckHealthText"));
+                    UDMCommon.checkForError("CheckHealthText", answer);
+                    return logGetPropertyReturn("CheckHealthText", (answer as IUDMCallAnswer).ReturnValue<string>());
                 }
                 catch (Exception e)
                 {
@@ -672,9 +672,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getClaimed"));
-                    UDMCommon.checkForError("Claimed", method);
-                    return logGetPropertyReturn("Claimed", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getClaimed"));
+                    UDMCommon.checkForError("Claimed", answer);
+                    return logGetPropertyReturn("Claimed", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -693,9 +693,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getDataCount"));
-                    UDMCommon.checkForError("DataCount", method);
-                    return logGetPropertyReturn("DataCount", (method as IUDMCallAnswer).ReturnValue<int>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getDataCount"));
+                    UDMCommon.checkForError("DataCount", answer);
+                    return logGetPropertyReturn("DataCount", (answer as IUDMCallAnswer).ReturnValue<int>());
                 }
                 catch (Exception e)
                 {
@@ -718,9 +718,9 @@ namespace BelleTor.UDM.Client
                 {
                     // The .NET property name differs from the JavaPOS getter name, so the remote
                     // name here must not be derived from the property name.
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getDeviceServiceDescription"));
-                    UDMCommon.checkForError("ServiceObjectDescription", method);
-                    return logGetPropertyReturn("ServiceObjectDescription", (method as IUDMCallAnswer).ReturnValue<string>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getDeviceServiceDescription"));
+                    UDMCommon.checkForError("ServiceObjectDescription", answer);
+                    return logGetPropertyReturn("ServiceObjectDescription", (answer as IUDMCallAnswer).ReturnValue<string>());
                 }
                 catch (Exception e)
                 {
@@ -740,12 +740,12 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getDeviceServiceVersion"));
-                    UDMCommon.checkForError("ServiceObjectVersion", method);
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getDeviceServiceVersion"));
+                    UDMCommon.checkForError("ServiceObjectVersion", answer);
                     // The device service packs the version as major*1000000 + minor*1000 + build.
                     // For example, 1014003 becomes version 1.14.3, and each part below 1000 is
                     // read back exactly.
-                    int serviceObjectVersion = (method as IUDMCallAnswer).ReturnValue<int>();
+                    int serviceObjectVersion = (answer as IUDMCallAnswer).ReturnValue<int>();
                     return logGetPropertyReturn("ServiceObjectVersion", new Version(
                         (serviceObjectVersion / 1000000), (serviceObjectVersion % 1000000) / 1000, serviceObjectVersion % 1000));
                 }
@@ -768,9 +768,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getMaxDisplayTextChars"));
-                    UDMCommon.checkForError("MaxDisplayTextChars", method);
-                    return logGetPropertyReturn("MaxDisplayTextChars", (method as IUDMCallAnswer).ReturnValue<int>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getMaxDisplayTextChars"));
+                    UDMCommon.checkForError("MaxDisplayTextChars", answer);
+                    return logGetPropertyReturn("MaxDisplayTextChars", (answer as IUDMCallAnswer).ReturnValue<int>());
                 }
                 catch (Exception e)
                 {
@@ -790,12 +790,12 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getMaximumWeight"));
-                    UDMCommon.checkForError("MaximumWeight", method);
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getMaximumWeight"));
+                    UDMCommon.checkForError("MaximumWeight", answer);
                     // Weights arrive as the integer form used by the device service and are
                     // converted to decimal by the shared helper. The same conversion is used for
                     // live weight, tare weight and the result of ReadWeight.
-                    return logGetPropertyReturn("MaximumWeight", UDMCommon.convertUPOSWeightToDecimal((method as IUDMCallAnswer).ReturnValue<int>()));
+                    return logGetPropertyReturn("MaximumWeight", UDMCommon.convertUPOSWeightToDecimal((answer as IUDMCallAnswer).ReturnValue<int>()));
                 }
                 catch (Exception e)
                 {
@@ -815,9 +815,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getPhysicalDeviceDescription"));
-                    UDMCommon.checkForError("DeviceDescription", method);
-                    return logGetPropertyReturn("DeviceDescription", (method as IUDMCallAnswer).ReturnValue<string>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getPhysicalDeviceDescription"));
+                    UDMCommon.checkForError("DeviceDescription", answer);
+                    return logGetPropertyReturn("DeviceDescription", (answer as IUDMCallAnswer).ReturnValue<string>());
                 }
                 catch (Exception e)
                 {
@@ -837,9 +837,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getPhysicalDeviceName"));
-                    UDMCommon.checkForError("DeviceName", method);
-                    return logGetPropertyReturn("DeviceName", (method as IUDMCallAnswer).ReturnValue<string>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getPhysicalDeviceName"));
+                    UDMCommon.checkForError("DeviceName", answer);
+                    return logGetPropertyReturn("DeviceName", (answer as IUDMCallAnswer).ReturnValue<string>());
                 }
                 catch (Exception e)
                 {
@@ -859,9 +859,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getPowerState"));
-                    UDMCommon.checkForError("PowerState", method);
-                    return logGetPropertyReturn("PowerState", (PowerState)(method as IUDMCallAnswer).ReturnValue<int>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getPowerState"));
+                    UDMCommon.checkForError("PowerState", answer);
+                    return logGetPropertyReturn("PowerState", (PowerState)(answer as IUDMCallAnswer).ReturnValue<int>());
                 }
                 catch (Exception e)
                 {
@@ -882,12 +882,12 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getSalesPrice"));
-                    UDMCommon.checkForError("SalesPrice", method);
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getSalesPrice"));
+                    UDMCommon.checkForError("SalesPrice", answer);
                     // Currency values arrive as a long, unlike weights, which arrive as an int,
                     // and they go through the currency conversion rather than the weight
                     // conversion.
-                    return logGetPropertyReturn("SalesPrice", UDMCommon.convertUPOSCurrencyToDecimal((method as IUDMCallAnswer).ReturnValue<long>()));
+                    return logGetPropertyReturn("SalesPrice", UDMCommon.convertUPOSCurrencyToDecimal((answer as IUDMCallAnswer).ReturnValue<long>()));
                 }
                 catch (Exception e)
                 {
@@ -908,9 +908,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getScaleLiveWeight"));
-                    UDMCommon.checkForError("ScaleLiveWeight", method);
-                    return logGetPropertyReturn("ScaleLiveWeight", UDMCommon.convertUPOSWeightToDecimal((method as IUDMCallAnswer).ReturnValue<int>()));
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getScaleLiveWeight"));
+                    UDMCommon.checkForError("ScaleLiveWeight", answer);
+                    return logGetPropertyReturn("ScaleLiveWeight", UDMCommon.convertUPOSWeightToDecimal((answer as IUDMCallAnswer).ReturnValue<int>()));
                 }
                 catch (Exception e)
                 {
@@ -947,9 +947,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getState"));
-                    UDMCommon.checkForError("State", method);
-                    return logGetPropertyReturn("State", (ControlState)(method as IUDMCallAnswer).ReturnValue<int>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getState"));
+                    UDMCommon.checkForError("State", answer);
+                    return logGetPropertyReturn("State", (ControlState)(answer as IUDMCallAnswer).ReturnValue<int>());
                 }
                 catch (Exception e)
                 {
@@ -969,9 +969,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getWeightUnit"));
-                    UDMCommon.checkForError("WeightUnit", method);
-                    return logGetPropertyReturn("WeightUnit", (WeightUnit)(method as IUDMCallAnswer).ReturnValue<int>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getWeightUnit"));
+                    UDMCommon.checkForError("WeightUnit", answer);
+                    return logGetPropertyReturn("WeightUnit", (WeightUnit)(answer as IUDMCallAnswer).ReturnValue<int>());
                 }
                 catch (Exception e)
                 {
@@ -994,9 +994,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getAsyncMode"));
-                    UDMCommon.checkForError("AsyncMode", method);
-                    return logGetPropertyReturn("AsyncMode", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getAsyncMode"));
+                    UDMCommon.checkForError("AsyncMode", answer);
+                    return logGetPropertyReturn("AsyncMode", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -1037,9 +1037,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getAutoDisable"));
-                    UDMCommon.checkForError("AutoDisable", method);
-                    return logGetPropertyReturn("AutoDisable", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getAutoDisable"));
+                    UDMCommon.checkForError("AutoDisable", answer);
+                    return logGetPropertyReturn("AutoDisable", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -1073,9 +1073,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getDataEventEnabled"));
-                    UDMCommon.checkForError("DataEventEnabled", method);
-                    return logGetPropertyReturn("DataEventEnabled", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getDataEventEnabled"));
+                    UDMCommon.checkForError("DataEventEnabled", answer);
+                    return logGetPropertyReturn("DataEventEnabled", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -1109,9 +1109,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getDeviceEnabled"));
-                    UDMCommon.checkForError("DeviceEnabled", method);
-                    return logGetPropertyReturn("DeviceEnabled", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getDeviceEnabled"));
+                    UDMCommon.checkForError("DeviceEnabled", answer);
+                    return logGetPropertyReturn("DeviceEnabled", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -1150,9 +1150,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getFreezeEvents"));
-                    UDMCommon.checkForError("FreezeEvents", method);
-                    return logGetPropertyReturn("FreezeEvents", (method as IUDMCallAnswer).ReturnValue<bool>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getFreezeEvents"));
+                    UDMCommon.checkForError("FreezeEvents", answer);
+                    return logGetPropertyReturn("FreezeEvents", (answer as IUDMCallAnswer).ReturnValue<bool>());
                 }
                 catch (Exception e)
                 {
@@ -1186,9 +1186,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getPowerNotify"));
-                    UDMCommon.checkForError("PowerNotify", method);
-                    return logGetPropertyReturn("PowerNotify", (PowerNotification)(method as IUDMCallAnswer).ReturnValue<int>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getPowerNotify"));
+                    UDMCommon.checkForError("PowerNotify", answer);
+                    return logGetPropertyReturn("PowerNotify", (PowerNotification)(answer as IUDMCallAnswer).ReturnValue<int>());
                 }
                 catch (Exception e)
                 {
@@ -1224,9 +1224,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getStatusNotify"));
-                    UDMCommon.checkForError("StatusNotify", method);
-                    return logGetPropertyReturn("StatusNotify", (StatusNotify)(method as IUDMCallAnswer).ReturnValue<int>());
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getStatusNotify"));
+                    UDMCommon.checkForError("StatusNotify", answer);
+                    return logGetPropertyReturn("StatusNotify", (StatusNotify)(answer as IUDMCallAnswer).ReturnValue<int>());
                 }
                 catch (Exception e)
                 {
@@ -1261,9 +1261,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getTareWeight"));
-                    UDMCommon.checkForError("TareWeight", method);
-                    return logGetPropertyReturn("TareWeight", UDMCommon.convertUPOSWeightToDecimal((method as IUDMCallAnswer).ReturnValue<int>()));
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getTareWeight"));
+                    UDMCommon.checkForError("TareWeight", answer);
+                    return logGetPropertyReturn("TareWeight", UDMCommon.convertUPOSWeightToDecimal((answer as IUDMCallAnswer).ReturnValue<int>()));
                 }
                 catch (Exception e)
                 {
@@ -1301,9 +1301,9 @@ namespace BelleTor.UDM.Client
                 checkConnection();
                 try
                 {
-                    IUDMAnswer method = udmDevice.call(udmDevice.method("getUnitPrice"));
-                    UDMCommon.checkForError("UnitPrice", method);
-                    return logGetPropertyReturn("UnitPrice", UDMCommon.convertUPOSCurrencyToDecimal((method as IUDMCallAnswer).ReturnValue<long>()));
+                    IUDMAnswer answer = udmDevice.call(udmDevice.method("getUnitPrice"));
+                    UDMCommon.checkForError("UnitPrice", answer);
+                    return logGetPropertyReturn("UnitPrice", UDMCommon.convertUPOSCurrencyToDecimal((answer as IUDMCallAnswer).ReturnValue<long>()));
                 }
                 catch (Exception e)
                 {
@@ -1467,10 +1467,10 @@ namespace BelleTor.UDM.Client
             {
                 // The integer array stands in for the JavaPOS output parameter, and the device
                 // service returns the comparison result in it.
-                IUDMAnswer method = udmDevice.call(udmDevice.method("compareFirmwareVersion")
+                IUDMAnswer answer = udmDevice.call(udmDevice.method("compareFirmwareVersion")
                     .withArgument(firmwareFileName).withArgument(UDMCommon.dummyIntArray));
-                UDMCommon.checkForError("CompareFirmwareVersion", method);
-                IUDMCallAnswer callAnswer = method as IUDMCallAnswer;
+                UDMCommon.checkForError("CompareFirmwareVersion", answer);
+                IUDMCallAnswer callAnswer = answer as IUDMCallAnswer;
                 // A missing output argument is turned into a Failure error, so the array is not
                 // indexed when nothing came back.
                 if (callAnswer.ReturnArgumentsCount < 1)
@@ -1511,17 +1511,17 @@ namespace BelleTor.UDM.Client
             checkConnection();
             try
             {
-                IUDMAnswer method;
+                IUDMAnswer answer;
                 // The device service has separate overloads for a single string and for a string
                 // array, so the runtime type chooses which argument form is sent.
                 if (stringArguments is string)
                 {
-                    method = udmDevice.call(udmDevice.method("directIO")
+                    answer = udmDevice.call(udmDevice.method("directIO")
                         .withArgument(command).withArgument(integerArguments).withArgument(stringArguments as string));
                 }
                 else if (stringArguments is string[])
                 {
-                    method = udmDevice.call(udmDevice.method("directIO")
+                    answer = udmDevice.call(udmDevice.method("directIO")
                         .withArgument(command).withArgument(integerArguments).withArgument(stringArguments as string[]));
                 }
                 else
@@ -1529,8 +1529,8 @@ namespace BelleTor.UDM.Client
                     // should never happen because convertDirectIOArguments guarantees that the answer is not null
                     throw new PosControlException("DirectIO: FATAL: convertDirectIOArguments() method returns unsupported object parameter type", ErrorCode.Failure);
                 }
-                UDMCommon.checkForError("DirectIO", method);
-                IUDMCallAnswer callAnswer = method as IUDMCallAnswer;
+                UDMCommon.checkForError("DirectIO", answer);
+                IUDMCallAnswer callAnswer = answer as IUDMCallAnswer;
                 // Return arguments are numbered from 1. Two arguments carry the integer and string
                 // outputs; one argument carries the integer output alone.
                 if (callAnswer.ReturnArgumentsCount == 2)
@@ -1631,8 +1631,8 @@ namespace BelleTor.UDM.Client
                 // It is read after the instance exists, so a missing property fails inside the
                 // second try block and triggers the release there.
                 string javaposOpenName = GetConfigurationProperty(JAVA_OPENNAME_CONF_PROPERTY);
-                IUDMAnswer method = udmDevice.call(udmDevice.method("open").withArgument(javaposOpenName));
-                UDMCommon.checkForError("Open", method);
+                IUDMAnswer answer = udmDevice.call(udmDevice.method("open").withArgument(javaposOpenName));
+                UDMCommon.checkForError("Open", answer);
             }
             catch (Exception e)
             {
@@ -1663,9 +1663,9 @@ namespace BelleTor.UDM.Client
             {
                 // The integer array stands in for the JavaPOS weight output parameter, which comes
                 // back as return argument 1.
-                IUDMAnswer method = udmDevice.call(udmDevice.method("readWeight").withArgument(UDMCommon.dummyIntArray).withArgument(timeout));
-                UDMCommon.checkForError("ReadWeight", method);
-                IUDMCallAnswer callAnswer = method as IUDMCallAnswer;
+                IUDMAnswer answer = udmDevice.call(udmDevice.method("readWeight").withArgument(UDMCommon.dummyIntArray).withArgument(timeout));
+                UDMCommon.checkForError("ReadWeight", answer);
+                IUDMCallAnswer callAnswer = answer as IUDMCallAnswer;
                 // A missing output argument is reported as Failure instead of an index error.
                 if (callAnswer.ReturnArgumentsCount < 1)
                 {
@@ -1816,9 +1816,9 @@ namespace BelleTor.UDM.Client
             checkConnection();
             try
             {
-                IUDMAnswer method = udmDevice.call(udmDevice.method("retrieveStatistics").withArgument(statistic));
-                UDMCommon.checkForError("RetrieveStatistic", method);
-                return (method as IUDMCallAnswer).ReturnValue<string>();
+                IUDMAnswer answer = udmDevice.call(udmDevice.method("retrieveStatistics").withArgument(statistic));
+                UDMCommon.checkForError("RetrieveStatistic", answer);
+                return (answer as IUDMCallAnswer).ReturnValue<string>();
             }
             catch (Exception e)
             {
@@ -1839,9 +1839,9 @@ namespace BelleTor.UDM.Client
             {
                 // Sent as one comma-separated string, so the result covers every listed name in a
                 // single call.
-                IUDMAnswer method = udmDevice.call(udmDevice.method("retrieveStatistics").withArgument(string.Join(",", statistics)));
-                UDMCommon.checkForError("RetrieveStatistics", method);
-                return (method as IUDMCallAnswer).ReturnValue<string>();
+                IUDMAnswer answer = udmDevice.call(udmDevice.method("retrieveStatistics").withArgument(string.Join(",", statistics)));
+                UDMCommon.checkForError("RetrieveStatistics", answer);
+                return (answer as IUDMCallAnswer).ReturnValue<string>();
             }
             catch (Exception e)
             {
@@ -1875,9 +1875,9 @@ namespace BelleTor.UDM.Client
             checkConnection();
             try
             {
-                IUDMAnswer method = udmDevice.call(udmDevice.method("retrieveStatistics").withArgument(statisticBackendName));
-                UDMCommon.checkForError("RetrieveStatistics", method);
-                return (method as IUDMCallAnswer).ReturnValue<string>();
+                IUDMAnswer answer = udmDevice.call(udmDevice.method("retrieveStatistics").withArgument(statisticBackendName));
+                UDMCommon.checkForError("RetrieveStatistics", answer);
+                return (answer as IUDMCallAnswer).ReturnValue<string>();
             }
             catch (Exception e)
             {
@@ -1895,9 +1895,9 @@ namespace BelleTor.UDM.Client
             try
             {
                 // An empty selector asks the device service for every statistic it supports.
-                IUDMAnswer method = udmDevice.call(udmDevice.method("retrieveStatistics").withArgument(string.Empty));
-                UDMCommon.checkForError("RetrieveStatistics", method);
-                return (method as IUDMCallAnswer).ReturnValue<string>();
+                IUDMAnswer answer = udmDevice.call(udmDevice.method("retrieveStatistics").withArgument(string.Empty));
+                UDMCommon.checkForError("RetrieveStatistics", answer);
+                return (answer as IUDMCallAnswer).ReturnValue<string>();
             }
             catch (Exception e)
             {
