@@ -339,9 +339,9 @@ namespace BelleTor.UDM.Client
                 this.checkConnection();
                 try
                 {
-                    IUDMAnswer utilAnswer = this.udmDevice.call(udmDevice.method("getCapCompareFirmwareVersion"));
-                    UDMCommon.checkForError("CapCompareFirmwareVersion", utilAnswer);
-                    return this.logGetPropertyReturn("CapCompareFirmwareVersion", ((IUDMCallAnswer)utilAnswer).ReturnValue<bool>());
+                    IUDMAnswer udmAnswer = this.udmDevice.call(udmDevice.method("getCapCompareFirmwareVersion"));
+                    UDMCommon.checkForError("CapCompareFirmwareVersion", udmAnswer);
+                    return this.logGetPropertyReturn("CapCompareFirmwareVersion", ((IUDMCallAnswer)udmAnswer).ReturnValue<bool>());
                 }
                 catch (Exception ex)
                 {
@@ -1268,10 +1268,8 @@ namespace BelleTor.UDM.Client
                 this.checkConnection();
                 try
                 {
-                    // The cast to IUDMDeviceInstance has no effect, since udmDevice already has
-                    // that type.
-                    IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("setAsyncMode").withArgument(value));
-                    UDMCommon.checkForError("AsyncMode", utilAnswer);
+                    IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("setAsyncMode").withArgument(value));
+                    UDMCommon.checkForError("AsyncMode", udmAnswer);
                 }
                 catch (Exception ex)
                 {
@@ -1307,8 +1305,8 @@ namespace BelleTor.UDM.Client
                 this.checkConnection();
                 try
                 {
-                    IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("setCurrencyCode").withArgument(value));
-                    UDMCommon.checkForError("CurrencyCode", utilAnswer);
+                    IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("setCurrencyCode").withArgument(value));
+                    UDMCommon.checkForError("CurrencyCode", udmAnswer);
                 }
                 catch (Exception ex)
                 {
@@ -1344,8 +1342,8 @@ namespace BelleTor.UDM.Client
                 this.checkConnection();
                 try
                 {
-                    IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("setCurrentExit").withArgument(value));
-                    UDMCommon.checkForError("CurrentExit", utilAnswer);
+                    IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("setCurrentExit").withArgument(value));
+                    UDMCommon.checkForError("CurrentExit", udmAnswer);
                 }
                 catch (Exception ex)
                 {
@@ -1381,8 +1379,8 @@ namespace BelleTor.UDM.Client
                 this.checkConnection();
                 try
                 {
-                    IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("setCurrentService").withArgument(value));
-                    UDMCommon.checkForError("CurrentService", utilAnswer);
+                    IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("setCurrentService").withArgument(value));
+                    UDMCommon.checkForError("CurrentService", udmAnswer);
                 }
                 catch (Exception ex)
                 {
@@ -1421,8 +1419,8 @@ namespace BelleTor.UDM.Client
                 this.checkConnection();
                 try
                 {
-                    IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("setDataEventEnabled").withArgument(value));
-                    UDMCommon.checkForError("DataEventEnabled", utilAnswer);
+                    IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("setDataEventEnabled").withArgument(value));
+                    UDMCommon.checkForError("DataEventEnabled", udmAnswer);
                 }
                 catch (Exception ex)
                 {
@@ -1458,8 +1456,8 @@ namespace BelleTor.UDM.Client
                 this.checkConnection();
                 try
                 {
-                    IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("setDeviceEnabled").withArgument(value));
-                    UDMCommon.checkForError("DeviceEnabled", utilAnswer);
+                    IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("setDeviceEnabled").withArgument(value));
+                    UDMCommon.checkForError("DeviceEnabled", udmAnswer);
                 }
                 catch (Exception ex)
                 {
@@ -1500,8 +1498,8 @@ namespace BelleTor.UDM.Client
                 this.checkConnection();
                 try
                 {
-                    IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("setFreezeEvents").withArgument(value));
-                    UDMCommon.checkForError("FreezeEvents", utilAnswer);
+                    IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("setFreezeEvents").withArgument(value));
+                    UDMCommon.checkForError("FreezeEvents", udmAnswer);
                 }
                 catch (Exception ex)
                 {
@@ -1539,8 +1537,8 @@ namespace BelleTor.UDM.Client
                 {
                     // The enum is sent to the server as its int value, matching how the getter
                     // casts it back.
-                    IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("setPowerNotify").withArgument((int)value));
-                    UDMCommon.checkForError("PowerNotify", utilAnswer);
+                    IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("setPowerNotify").withArgument((int)value));
+                    UDMCommon.checkForError("PowerNotify", udmAnswer);
                 }
                 catch (Exception ex)
                 {
@@ -1576,8 +1574,8 @@ namespace BelleTor.UDM.Client
                 this.checkConnection();
                 try
                 {
-                    IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("setRealTimeDataEnabled").withArgument(value));
-                    UDMCommon.checkForError("RealTimeDataEnabled", utilAnswer);
+                    IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("setRealTimeDataEnabled").withArgument(value));
+                    UDMCommon.checkForError("RealTimeDataEnabled", udmAnswer);
                 }
                 catch (Exception ex)
                 {
@@ -1606,8 +1604,8 @@ namespace BelleTor.UDM.Client
             {
                 // The counts are turned into the single string form the server expects before the
                 // call.
-                IUDMAnswer utilAnswer = this.udmDevice.call(this.udmDevice.method("adjustCashCounts").withArgument(UDMCommon.convertFromCashCounts(cashCounts)));
-                UDMCommon.checkForError("AdjustCashCounts", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("adjustCashCounts").withArgument(UDMCommon.convertFromCashCounts(cashCounts)));
+                UDMCommon.checkForError("AdjustCashCounts", udmAnswer);
             }
             catch (Exception ex)
             {
@@ -1626,8 +1624,8 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(this.udmDevice.method("beginDeposit"));
-                UDMCommon.checkForError("BeginDeposit", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("beginDeposit"));
+                UDMCommon.checkForError("BeginDeposit", udmAnswer);
             }
             catch (Exception ex)
             {
@@ -1648,8 +1646,8 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(this.udmDevice.method("checkHealth").withArgument((int)level));
-                UDMCommon.checkForError("CheckHealth", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("checkHealth").withArgument((int)level));
+                UDMCommon.checkForError("CheckHealth", udmAnswer);
                 // The returned text is read through the CheckHealthText property, which costs a
                 // second server call after checkHealth.
                 return this.logMethodCallReturnWithValue("CheckHealth", CheckHealthText);
@@ -1671,8 +1669,8 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(this.udmDevice.method("claim").withArgument(timeout));
-                UDMCommon.checkForError("Claim", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("claim").withArgument(timeout));
+                UDMCommon.checkForError("Claim", udmAnswer);
             }
             catch (Exception ex)
             {
@@ -1691,8 +1689,8 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(this.udmDevice.method("clearInput"));
-                UDMCommon.checkForError("ClearInput", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("clearInput"));
+                UDMCommon.checkForError("ClearInput", udmAnswer);
             }
             catch (Exception ex)
             {
@@ -1765,9 +1763,9 @@ namespace BelleTor.UDM.Client
             {
                 // The one-element int array stands for the JavaPOS out parameter that receives the
                 // comparison result; its value in the answer is read back below.
-                IUDMAnswer utilAnswer = this.udmDevice.call(this.udmDevice.method("compareFirmwareVersion").withArgument(firmwareFileName).withArgument(new int[] { 0 }));
-                UDMCommon.checkForError("CompareFirmwareVersion", utilAnswer);
-                IUDMCallAnswer callAnswer = (IUDMCallAnswer)utilAnswer;
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("compareFirmwareVersion").withArgument(firmwareFileName).withArgument(new int[] { 0 }));
+                UDMCommon.checkForError("CompareFirmwareVersion", udmAnswer);
+                IUDMCallAnswer callAnswer = (IUDMCallAnswer)udmAnswer;
                 // At least one returned argument is needed, because the result is taken from the
                 // first element of the returned int array.
                 if (callAnswer.ReturnArgumentsCount < 1)
@@ -1808,23 +1806,23 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer;
+                IUDMAnswer udmAnswer;
                 // Only a String or a String array can be sent as the object argument; any other
                 // type produced by the conversion ends the call with ErrorCode.Failure.
                 if (udmObject is String)
                 {
-                    utilAnswer = this.udmDevice.call(this.udmDevice.method("directIO").withArgument(command).withArgument(udmData).withArgument((String)udmObject));
+                    udmAnswer = this.udmDevice.call(this.udmDevice.method("directIO").withArgument(command).withArgument(udmData).withArgument((String)udmObject));
                 }
                 else if (udmObject is String[])
                 {
-                    utilAnswer = this.udmDevice.call(this.udmDevice.method("directIO").withArgument(command).withArgument(udmData).withArgument((String[])udmObject));
+                    udmAnswer = this.udmDevice.call(this.udmDevice.method("directIO").withArgument(command).withArgument(udmData).withArgument((String[])udmObject));
                 }
                 else
                 {
                     throw new PosControlException("DirectIO: FATAL: convertDirectIOArguments() method returns unsupported object parameter type", ErrorCode.Failure);
                 }
-                UDMCommon.checkForError("DirectIO", utilAnswer);
-                IUDMCallAnswer callAnswer = (IUDMCallAnswer) utilAnswer;
+                UDMCommon.checkForError("DirectIO", udmAnswer);
+                IUDMCallAnswer callAnswer = (IUDMCallAnswer) udmAnswer;
                 // Two returned arguments mean the server sent back both the data array and a
                 // string array; one means only the data array came back, and the string part is
                 // left to the conversion helper.
@@ -1865,8 +1863,8 @@ namespace BelleTor.UDM.Client
             {
                 // The array is cast to Object above for the same reason; here it is converted to
                 // the server's string form.
-                IUDMAnswer utilAnswer = this.udmDevice.call(this.udmDevice.method("dispenseCash").withArgument(UDMCommon.convertFromCashCounts(cashCounts)));
-                UDMCommon.checkForError("DispenseCash", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("dispenseCash").withArgument(UDMCommon.convertFromCashCounts(cashCounts)));
+                UDMCommon.checkForError("DispenseCash", udmAnswer);
 
             }
             catch (Exception ex)
@@ -1887,8 +1885,8 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(this.udmDevice.method("dispenseChange").withArgument(amount));
-                UDMCommon.checkForError("DispenseChange", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("dispenseChange").withArgument(amount));
+                UDMCommon.checkForError("DispenseChange", udmAnswer);
 
             }
             catch (Exception ex)
@@ -1911,8 +1909,8 @@ namespace BelleTor.UDM.Client
             {
                 // The deposit action is sent as its int value, so the server's numbering must
                 // match CashDepositAction.
-                IUDMAnswer utilAnswer = this.udmDevice.call(this.udmDevice.method("endDeposit").withArgument((int)success));
-                UDMCommon.checkForError("EndDeposit", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("endDeposit").withArgument((int)success));
+                UDMCommon.checkForError("EndDeposit", udmAnswer);
             }
             catch (Exception ex)
             {
@@ -1931,8 +1929,8 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(this.udmDevice.method("fixDeposit"));
-                UDMCommon.checkForError("FixDeposit", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("fixDeposit"));
+                UDMCommon.checkForError("FixDeposit", udmAnswer);
             }
             catch (Exception ex)
             {
@@ -2019,8 +2017,8 @@ namespace BelleTor.UDM.Client
             {
                 // The pause control is sent as its int value, so the server's numbering must match
                 // CashDepositPause.
-                IUDMAnswer utilAnswer = this.udmDevice.call(this.udmDevice.method("pauseDeposit").withArgument((int)control));
-                UDMCommon.checkForError("PauseDeposit", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("pauseDeposit").withArgument((int)control));
+                UDMCommon.checkForError("PauseDeposit", udmAnswer);
                
             }
             catch (Exception ex)
@@ -2042,9 +2040,9 @@ namespace BelleTor.UDM.Client
             try
             {
                 // pass dummmy ref arguments due to problem in UDM server:
-                IUDMAnswer utilAnswer = this.udmDevice.call(this.udmDevice.method("readCashCounts").withArgument(UDMCommon.dummyStringArray).withArgument(UDMCommon.dummyBoolArray));
-                UDMCommon.checkForError("ReadCashCounts", utilAnswer);
-                IUDMCallAnswer callAnswer = (IUDMCallAnswer)utilAnswer;
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("readCashCounts").withArgument(UDMCommon.dummyStringArray).withArgument(UDMCommon.dummyBoolArray));
+                UDMCommon.checkForError("ReadCashCounts", udmAnswer);
+                IUDMCallAnswer callAnswer = (IUDMCallAnswer)udmAnswer;
                 // Both returned arguments are required, because the conversion reads the counts
                 // and the discrepancy flag from the answer.
                 if (callAnswer.ReturnArgumentsCount < 2)
@@ -2071,8 +2069,8 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(this.udmDevice.method("release"));
-                UDMCommon.checkForError("Release", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("release"));
+                UDMCommon.checkForError("Release", udmAnswer);
             }
             catch (Exception ex)
             {
@@ -2091,8 +2089,8 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("resetStatistics").withArgument(statistic));
-                UDMCommon.checkForError("ResetStatistic", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("resetStatistics").withArgument(statistic));
+                UDMCommon.checkForError("ResetStatistic", udmAnswer);
 
             }
             catch (Exception ex)
@@ -2113,8 +2111,8 @@ namespace BelleTor.UDM.Client
             {
                 // Several names are sent as one comma-separated string, so a name that contains a
                 // comma would be split into two on the server side.
-                IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("resetStatistics").withArgument(String.Join(",", statistics)));
-                UDMCommon.checkForError("ResetStatistics", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("resetStatistics").withArgument(String.Join(",", statistics)));
+                UDMCommon.checkForError("ResetStatistics", udmAnswer);
 
             }
             catch (Exception ex)
@@ -2152,8 +2150,8 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("resetStatistics").withArgument(statisticsCategory));
-                UDMCommon.checkForError("ResetStatistics", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("resetStatistics").withArgument(statisticsCategory));
+                UDMCommon.checkForError("ResetStatistics", udmAnswer);
             }
             catch (Exception ex)
             {
@@ -2171,8 +2169,8 @@ namespace BelleTor.UDM.Client
             {
                 // The empty string selects all statistics, the same as passing
                 // StatisticCategories.All.
-                IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("resetStatistics").withArgument(String.Empty));
-                UDMCommon.checkForError("ResetStatistics", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("resetStatistics").withArgument(String.Empty));
+                UDMCommon.checkForError("ResetStatistics", udmAnswer);
             }
             catch (Exception ex)
             {
@@ -2191,9 +2189,9 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("retrieveStatistics").withArgument(statistic));
-                UDMCommon.checkForError("RetrieveStatistic", utilAnswer);
-                return ((IUDMCallAnswer)utilAnswer).ReturnValue<string>();
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("retrieveStatistics").withArgument(statistic));
+                UDMCommon.checkForError("RetrieveStatistic", udmAnswer);
+                return ((IUDMCallAnswer)udmAnswer).ReturnValue<string>();
             }
             catch (Exception ex)
             {
@@ -2213,9 +2211,9 @@ namespace BelleTor.UDM.Client
             {
                 // The names are joined with commas into the one string argument the server
                 // expects.
-                IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("retrieveStatistics").withArgument(String.Join(",", statistics)));
-                UDMCommon.checkForError("RetrieveStatistics", utilAnswer);
-                return ((IUDMCallAnswer)utilAnswer).ReturnValue<string>();
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("retrieveStatistics").withArgument(String.Join(",", statistics)));
+                UDMCommon.checkForError("RetrieveStatistics", udmAnswer);
+                return ((IUDMCallAnswer)udmAnswer).ReturnValue<string>();
             }
             catch (Exception ex)
             {
@@ -2248,9 +2246,9 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("retrieveStatistics").withArgument(statisticsCategory));
-                UDMCommon.checkForError("RetrieveStatistics", utilAnswer);
-                return ((IUDMCallAnswer)utilAnswer).ReturnValue<string>();
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("retrieveStatistics").withArgument(statisticsCategory));
+                UDMCommon.checkForError("RetrieveStatistics", udmAnswer);
+                return ((IUDMCallAnswer)udmAnswer).ReturnValue<string>();
             }
             catch (Exception ex)
             {
@@ -2267,9 +2265,9 @@ namespace BelleTor.UDM.Client
             try
             {
                 // The empty string selects all statistics, the same as StatisticCategories.All.
-                IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("retrieveStatistics").withArgument(String.Empty));
-                UDMCommon.checkForError("RetrieveStatistics", utilAnswer);
-                return ((IUDMCallAnswer)utilAnswer).ReturnValue<string>();
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("retrieveStatistics").withArgument(String.Empty));
+                UDMCommon.checkForError("RetrieveStatistics", udmAnswer);
+                return ((IUDMCallAnswer)udmAnswer).ReturnValue<string>();
             }
             catch (Exception ex)
             {
@@ -2288,8 +2286,8 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = udmDevice.call(udmDevice.method("updateFirmware").withArgument(firmwareFileName));
-                UDMCommon.checkForError("UpdateFirmware", utilAnswer);
+                IUDMAnswer udmAnswer = udmDevice.call(udmDevice.method("updateFirmware").withArgument(firmwareFileName));
+                UDMCommon.checkForError("UpdateFirmware", udmAnswer);
             }
             catch (Exception ex)
             {
@@ -2309,8 +2307,8 @@ namespace BelleTor.UDM.Client
             {
                 // Name and value are sent as one "name=value" string; value.ToString decides how
                 // the value appears.
-                IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("updateStatistics").withArgument(name + "=" + value.ToString()));
-                UDMCommon.checkForError("UpdateStatistic", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("updateStatistics").withArgument(name + "=" + value.ToString()));
+                UDMCommon.checkForError("UpdateStatistic", udmAnswer);
             }
             catch (Exception ex)
             {
@@ -2354,8 +2352,8 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("updateStatistics").withArgument(statisticsCategory));
-                UDMCommon.checkForError("UpdateStatistics", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("updateStatistics").withArgument(statisticsCategory));
+                UDMCommon.checkForError("UpdateStatistics", udmAnswer);
             }
             catch (Exception ex)
             {
@@ -2391,8 +2389,8 @@ namespace BelleTor.UDM.Client
             this.checkConnection();
             try
             {
-                IUDMAnswer utilAnswer = this.udmDevice.call(((IUDMDeviceInstance)udmDevice).method("updateStatistics").withArgument(String.Join(",", updateStatistics)));
-                UDMCommon.checkForError("UpdateStatistics", utilAnswer);
+                IUDMAnswer udmAnswer = this.udmDevice.call(this.udmDevice.method("updateStatistics").withArgument(String.Join(",", updateStatistics)));
+                UDMCommon.checkForError("UpdateStatistics", udmAnswer);
             }
             catch (Exception ex)
             {
