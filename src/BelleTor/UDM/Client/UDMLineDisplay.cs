@@ -185,9 +185,7 @@ namespace BelleTor.UDM.Client
                 // never see earlier events.
                 if (delegateDirectIOEvent != null)
                 {
-                    // The cast through object is needed because the compiler doesn't allow a
-                    // direct cast between these two event argument types.
-                    DirectIOEventArgs directIOEventArgs = (DirectIOEventArgs)(object)posEventArgs;
+                    DirectIOEventArgs directIOEventArgs = (DirectIOEventArgs)posEventArgs;
 
                     delegateDirectIOEvent(this, directIOEventArgs);
 
@@ -201,7 +199,7 @@ namespace BelleTor.UDM.Client
             {
                 if (delegateStatusUpdateEvent != null)
                 {
-                    StatusUpdateEventArgs statusUpdateEventArgs = (StatusUpdateEventArgs)(object)posEventArgs;
+                    StatusUpdateEventArgs statusUpdateEventArgs = (StatusUpdateEventArgs)posEventArgs;
 
                     delegateStatusUpdateEvent(this, statusUpdateEventArgs);
 
