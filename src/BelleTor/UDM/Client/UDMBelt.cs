@@ -1428,7 +1428,7 @@ namespace BelleTor.UDM.Client
 					throw new PosControlException(error, ErrorCode.Failure);
 				}
 				return logMethodCallReturnWithValue("CompareFirmwareVersion",
-					(CompareFirmwareResult)(int)callAnswer.ReturnValue<int[]>()[0]);
+					(CompareFirmwareResult)callAnswer.ReturnValue<int[]>()[0]);
 			}
 			catch (Exception e)
 			{
@@ -1785,8 +1785,7 @@ namespace BelleTor.UDM.Client
 				// XML-free string only in the sense that it is passed back exactly as received.
 				IUDMAnswer answer = udmDevice.call(udmDevice.method("retrieveStatistics").withArgument(statistic));
 				UDMCommon.checkForError("RetrieveStatistic", answer);
-				IUDMCallAnswer callAnswer = answer as IUDMCallAnswer;
-				return callAnswer.ReturnValue<string>();
+				return (answer as IUDMCallAnswer).ReturnValue<string>();
 			}
 			catch (Exception e)
 			{
@@ -1808,8 +1807,7 @@ namespace BelleTor.UDM.Client
 				IUDMAnswer answer = udmDevice.call(
 					udmDevice.method("retrieveStatistics").withArgument(String.Join(",", statistics)));
 				UDMCommon.checkForError("RetrieveStatistics", answer);
-				IUDMCallAnswer callAnswer = answer as IUDMCallAnswer;
-				return callAnswer.ReturnValue<string>();
+				return (answer as IUDMCallAnswer).ReturnValue<string>();
 			}
 			catch (Exception e)
 			{
@@ -1847,8 +1845,7 @@ namespace BelleTor.UDM.Client
 			{
 				IUDMAnswer answer = udmDevice.call(udmDevice.method("retrieveStatistics").withArgument(statisticCategory));
 				UDMCommon.checkForError("RetrieveStatistics", answer);
-				IUDMCallAnswer callAnswer = answer as IUDMCallAnswer;
-				return callAnswer.ReturnValue<string>();
+				return (answer as IUDMCallAnswer).ReturnValue<string>();
 			}
 			catch (Exception e)
 			{
@@ -1868,8 +1865,7 @@ namespace BelleTor.UDM.Client
 			{
 				IUDMAnswer answer = udmDevice.call(udmDevice.method("retrieveStatistics").withArgument(String.Empty));
 				UDMCommon.checkForError("RetrieveStatistics", answer);
-				IUDMCallAnswer callAnswer = answer as IUDMCallAnswer;
-				return callAnswer.ReturnValue<string>();
+				return (answer as IUDMCallAnswer).ReturnValue<string>();
 			}
 			catch (Exception e)
 			{
