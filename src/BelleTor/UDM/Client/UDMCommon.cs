@@ -460,26 +460,26 @@ namespace BelleTor.UDM.Client
         /// extracts the CashUnits values from the javaPOS format, i.e. two comma separated lists of number of dispenseable hoppers/dispensers,
         /// based on the requestCashUnit() information
         /// </summary>
-        /// <param name="javaPOSCashCountsString">the javaPOS CashUnits string to extract the values from</param>
-        /// <returns>CashUnits out of the CashCounts string</returns>
-        internal static CashUnits convertToCashUnits(String javaPOSCashCountsString)
+        /// <param name="javaPOSCashUnitsString">the javaPOS CashUnits string to extract the values from</param>
+        /// <returns>CashUnits out of the CashUnits string</returns>
+        internal static CashUnits convertToCashUnits(String javaPOSCashUnitsString)
         {
-            int[] cashHooppers;
+            int[] cashHoppers;
             int[] cashDispensers;
             // Hoppers come before ';' and dispensers after; without ';' all values are hoppers and
             // the dispenser list is empty.
-            if (javaPOSCashCountsString.Contains(";"))
+            if (javaPOSCashUnitsString.Contains(";"))
             {
-                string[] infoByType = javaPOSCashCountsString.Split(';');
-                cashHooppers = splitToInt(infoByType[0]);
+                string[] infoByType = javaPOSCashUnitsString.Split(';');
+                cashHoppers = splitToInt(infoByType[0]);
                 cashDispensers = splitToInt(infoByType[1]);
             }
             else
             {
-                cashHooppers = splitToInt(javaPOSCashCountsString);
+                cashHoppers = splitToInt(javaPOSCashUnitsString);
                 cashDispensers = new int[0];
             }
-            return new CashUnits(cashHooppers, cashDispensers);
+            return new CashUnits(cashHoppers, cashDispensers);
         }
 
         /// <summary>
@@ -530,9 +530,9 @@ namespace BelleTor.UDM.Client
             // The match result is not checked; input without 12 consecutive digits leaves the
             // groups empty and int.Parse throws FormatException. Example: "311220231545" gives 31
             // Dec 2023 15:45:00.
-            Match matches = uposDateTimeRegEx.Match(uposDateTime);
-            return new DateTime(int.Parse(matches.Groups["year"].Value), int.Parse(matches.Groups["month"].Value), int.Parse(matches.Groups["day"].Value),
-                int.Parse(matches.Groups["hour"].Value), int.Parse(matches.Groups["minute"].Value), 0);
+            Match match = uposDateTimeRegEx.Match(uposDateTime);
+            return new DateTime(int.Parse(match.Groups["year"].Value), int.Parse(match.Groups["month"].Value), int.Parse(match.Groups["day"].Value),
+                int.Parse(match.Groups["hour"].Value), int.Parse(match.Groups["minute"].Value), 0);
         }
 
         /// <summary>
@@ -548,8 +548,7 @@ namespace BelleTor.UDM.Client
                 log.Error("GetDate: " + msg);
                 throw new PosControlException(msg, ErrorCode.Failure);
             }
-            string data = callAnswer.ReturnArgument<string[]>(1)[0];
-            return convertUPOSDateTime(data);
+            return convertUPOSDateTime(callAnswer.ReturnArgument<string[]>(1)[0]);
         }
 
         /// <summary>
@@ -633,9 +632,9 @@ namespace BelleTor.UDM.Client
                 bool[] bools = value as bool[];
                 StringBuilder builder = new StringBuilder();
                 builder.Append("bool[");
-                foreach (bool bolId in bools)
+                foreach (bool boolean in bools)
                 {
-                    builder.Append(string.Format("{0},", bolId));
+                    builder.Append(string.Format("{0},", boolean));
                 }
                 if (bools.Length > 0)
                 {
@@ -837,9 +836,9 @@ namespace BelleTor.UDM.Client
         private static Regex customGlyphListRegEx = new Regex(@"(?<from>[0-9a-fA-F]+)(-(?<to>[0-9a-fA-F]+))?", RegexOptions.Compiled);
 
         /// <summary>
-        /// regular expression to extract UPOS format (columnsxrows) of a screen mode (see convertToDisplayScreenModes())
+        /// regular expression to extract UPOS format (rowsxcolumns) of a screen mode (see convertToDisplayScreenModes())
         /// </summary>
-        private static Regex screenModeRegEx = new Regex(@"(?<columns>[0-9]+)x(?<rows>[0-9]+)", RegexOptions.Compiled);
+        private static Regex screenModeRegEx = new Regex(@"(?<rows>[0-9]+)x(?<columns>[0-9]+)", RegexOptions.Compiled);
 
         /// <summary>
         /// the number format info to extract UPOS screen mode values
@@ -858,8 +857,8 @@ namespace BelleTor.UDM.Client
             int index = 0;
             foreach (string mode in modes)
             {
-                // Each comma-separated mode must yield exactly one columnsxrows match. Example:
-                // "20x2,40x4" gives two modes.
+                // Each comma-separated mode must yield exactly one rowsxcolumns match. Example:
+                // "2x20,4x40" gives two modes.
                 MatchCollection matches = screenModeRegEx.Matches(mode);
                 if (matches.Count != 1)
                 {
@@ -867,21 +866,21 @@ namespace BelleTor.UDM.Client
                         ErrorCode.Failure);
                 }
                 Match match = matches[0];
-                int columns;
+                int rows;
                 // NumberStyles.None accepts only digits; a failure here means the value overflows
                 // int.
-                if (!int.TryParse(match.Groups["columns"].Value, NumberStyles.None, englishNumberFormatInfo, out columns))
-                {
-                    throw new PosControlException(string.Format("column value '{0}' in screen mode '{1}' at ScreenModeList property value '{2}' is not an number",
-                        match.Groups["columns"], mode, uposDisplayScreenModes), ErrorCode.Failure);
-                }
-                int rows;
                 if (!int.TryParse(match.Groups["rows"].Value, NumberStyles.None, englishNumberFormatInfo, out rows))
                 {
-                    throw new PosControlException(string.Format("rows value '{0}' in screen mode '{1}' at ScreenModeList property value '{2}' is not an number",
+                    throw new PosControlException(string.Format("column value '{0}' in screen mode '{1}' at ScreenModeList property value '{2}' is not an number",
                         match.Groups["rows"], mode, uposDisplayScreenModes), ErrorCode.Failure);
                 }
-                ret[index] = new DisplayScreenMode(columns, rows);
+                int columns;
+                if (!int.TryParse(match.Groups["columns"].Value, NumberStyles.None, englishNumberFormatInfo, out columns))
+                {
+                    throw new PosControlException(string.Format("rows value '{0}' in screen mode '{1}' at ScreenModeList property value '{2}' is not an number",
+                        match.Groups["columns"], mode, uposDisplayScreenModes), ErrorCode.Failure);
+                }
+                ret[index] = new DisplayScreenMode(rows, columns);
                 index++;
             }
             return ret;
