@@ -572,7 +572,7 @@ namespace BelleTor.UDM.Client
         internal static UDMAnswer createUDMCreateOrReleaseInstanceAnswer(
             String correlationId, int instanceNumber)
         {
-            return new UDMAnswer(correlationId, instanceNumber, instanceNumber, true);
+            return new UDMAnswer(correlationId, instanceNumber, instanceNumber, CreateOrReleaseInstanceAnswer);
         }
 
         internal static UDMAnswer createUDMRequestErrorAnswer(String correlationId,
@@ -609,7 +609,7 @@ namespace BelleTor.UDM.Client
             // int.MaxValue as extended code marks the error as produced locally on disconnect, not
             // sent by the server.
             return createUDMRequestErrorAnswer(correlationId, int.MinValue,
-                101, int.MaxValue, "error due to UDM disconnect situation");
+                (int)Microsoft.PointOfService.ErrorCode.Closed, int.MaxValue, "error due to UDM disconnect situation");
         }
 
         #endregion
