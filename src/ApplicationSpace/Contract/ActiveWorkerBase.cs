@@ -7,7 +7,7 @@ namespace ApplicationSpace.Contract
     /// </summary>
     public abstract class ActiveWorkerBase : IActiveWorker
     {
-        private long _state = 0; //Init (no need to access Exchange/Read since value is not used at construction time)
+        private long _state = (long)ActiveWorkerState.Idle; // no need to access Exchange/Read since value is not used at construction time
         
         /// <summary>
         /// Get the last task being processed.
