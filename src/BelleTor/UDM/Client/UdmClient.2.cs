@@ -283,8 +283,7 @@ namespace BelleTor.UDM.Client
                     ITask task;
                     // Dequeues with a timeout so the loop rechecks State regularly and can stop
                     // while the queue is idle.
-                    bool ret = host.TaskQueues[requestQueue].TryDequeue(out task, ConfigurationManager.Configuration.LatencyTime);
-                    if (ret == false)
+                    if (!host.TaskQueues[requestQueue].TryDequeue(out task, ConfigurationManager.Configuration.LatencyTime))
                     {
                         continue;
                     }
