@@ -1,5 +1,3 @@
-using System;
-using System.Text;
 using System.Threading;
 using ApplicationSpace.Contract;
 using log4net;
